@@ -1,0 +1,1053 @@
+namespace ncid.Net
+{
+    using System;
+    using System.Data;
+    using System.Data.SqlServerCe;
+    using System.Diagnostics;
+    using System.IO;
+    using System.Text.RegularExpressions;
+    using System.Threading;
+    using System.Windows.Forms;
+    using System.Xml;
+    using ncid.Net.PhoneNumbers;
+
+    partial class FormMain
+    {
+        private System.ComponentModel.IContainer components;
+        private System.Windows.Forms.TextBox tbox;
+        private System.Windows.Forms.StatusStrip statusBar;
+        private System.Windows.Forms.ToolStripStatusLabel sbConnectionState;
+        private System.Windows.Forms.NotifyIcon notifyIcon;
+        private System.Windows.Forms.ToolStripStatusLabel sbCallState;
+        private System.Windows.Forms.MenuStrip menuStripMain;
+        private System.Windows.Forms.ToolStripMenuItem ncidMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem ncidConnectMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem ncidExitMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem infoMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem infoAboutMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editCopyMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editSelectAllMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem displayMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem ncidSaveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem displayHideMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem displayShowMenuItem;
+        private System.Windows.Forms.ContextMenuStrip notifyIconContextMenuStrip;
+        private System.Windows.Forms.ToolStripMenuItem notifyIconShowMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem notifyIconExitMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editClearAllMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsCompressMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsRepairMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsShrinkMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsVerifyMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseExportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseViewMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseImportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseImportOutlookMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseImportFileMenuItem;
+        private System.Windows.Forms.Timer ExitTimer;
+        private System.Windows.Forms.ToolStripMenuItem databaseImportDatabaseMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseLookupMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem optionsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem infoDonateMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem optionsUpdateMenuItem;
+        private System.Windows.Forms.ToolStripStatusLabel sbUpdates;
+        private System.Windows.Forms.ToolStripMenuItem optionsEMail;
+        private System.Windows.Forms.ToolStripMenuItem optionsSettings;
+        private System.Windows.Forms.ToolStripMenuItem databaseImportThunderbirdMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem databaseToolsNewItem;
+        private System.Windows.Forms.ToolStripProgressBar progressBar;
+        private System.Windows.Forms.ToolStripMenuItem notifyIconMailMenuItem;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                readCompleted.Dispose();
+                if (ncidQueue != null)
+                {
+                    ncidQueue.Dispose();
+                }
+                ncidQueue = null;
+                if (ncidClient != null)
+                {
+                    ncidClient.Close();
+                }
+                connectState = enumConnectState.shutdown;
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormMain));
+            this.tbox = new System.Windows.Forms.TextBox();
+            this.statusBar = new System.Windows.Forms.StatusStrip();
+            this.sbUpdates = new System.Windows.Forms.ToolStripStatusLabel();
+            this.sbConnectionState = new System.Windows.Forms.ToolStripStatusLabel();
+            this.sbCallState = new System.Windows.Forms.ToolStripStatusLabel();
+            this.progressBar = new System.Windows.Forms.ToolStripProgressBar();
+            this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
+            this.notifyIconContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.notifyIconShowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.notifyIconMailMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.notifyIconExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuStripMain = new System.Windows.Forms.MenuStrip();
+            this.ncidMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ncidConnectMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ncidSaveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ncidExitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editCopyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editSelectAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editClearAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.displayMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.displayHideMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.displayShowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseViewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseImportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseImportOutlookMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseImportThunderbirdMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseImportFileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseImportDatabaseMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseExportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseLookupMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsNewItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsCompressMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsRepairMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsShrinkMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.databaseToolsVerifyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsSettings = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsEMail = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsUpdateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.infoMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.infoAboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.infoDonateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ExitTimer = new System.Windows.Forms.Timer(this.components);
+            this.statusBar.SuspendLayout();
+            this.notifyIconContextMenuStrip.SuspendLayout();
+            this.menuStripMain.SuspendLayout();
+            this.SuspendLayout();
+            //
+            // tbox
+            //
+            this.tbox.BackColor = System.Drawing.SystemColors.Window;
+            resources.ApplyResources(this.tbox, "tbox");
+            this.tbox.Name = "tbox";
+            this.tbox.ReadOnly = true;
+            this.tbox.TextChanged += new System.EventHandler(this.tbox_TextChanged);
+            //
+            // statusBar
+            //
+            resources.ApplyResources(this.statusBar, "statusBar");
+            this.statusBar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.sbUpdates,
+            this.sbConnectionState,
+            this.sbCallState,
+            this.progressBar});
+            this.statusBar.Name = "statusBar";
+            //
+            // sbUpdates
+            //
+            this.sbUpdates.AutoToolTip = true;
+            this.sbUpdates.BackColor = System.Drawing.Color.FromArgb(255, 255, 128);
+            this.sbUpdates.BorderSides = System.Windows.Forms.ToolStripStatusLabelBorderSides.All;
+            this.sbUpdates.BorderStyle = System.Windows.Forms.Border3DStyle.SunkenOuter;
+            resources.ApplyResources(this.sbUpdates, "sbUpdates");
+            this.sbUpdates.IsLink = true;
+            this.sbUpdates.Name = "sbUpdates";
+            this.sbUpdates.Click += new System.EventHandler(this.sbUpdates_Click);
+            //
+            // sbConnectionState
+            //
+            this.sbConnectionState.ActiveLinkColor = System.Drawing.Color.FromArgb(192, 255, 192);
+            this.sbConnectionState.BackColor = System.Drawing.SystemColors.Control;
+            this.sbConnectionState.BorderSides = System.Windows.Forms.ToolStripStatusLabelBorderSides.All;
+            this.sbConnectionState.BorderStyle = System.Windows.Forms.Border3DStyle.SunkenOuter;
+            this.sbConnectionState.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.sbConnectionState.Margin = new System.Windows.Forms.Padding(5, 3, 2, 2);
+            this.sbConnectionState.Name = "sbConnectionState";
+            resources.ApplyResources(this.sbConnectionState, "sbConnectionState");
+            //
+            // sbCallState
+            //
+            this.sbCallState.BorderSides = System.Windows.Forms.ToolStripStatusLabelBorderSides.All;
+            this.sbCallState.BorderStyle = System.Windows.Forms.Border3DStyle.SunkenOuter;
+            this.sbCallState.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.sbCallState.Margin = new System.Windows.Forms.Padding(2, 3, 0, 2);
+            this.sbCallState.Name = "sbCallState";
+            resources.ApplyResources(this.sbCallState, "sbCallState");
+            //
+            // progressBar
+            //
+            this.progressBar.BackColor = System.Drawing.SystemColors.Control;
+            this.progressBar.ForeColor = System.Drawing.Color.Green;
+            this.progressBar.Name = "progressBar";
+            resources.ApplyResources(this.progressBar, "progressBar");
+            //
+            // notifyIcon
+            //
+            this.notifyIcon.ContextMenuStrip = this.notifyIconContextMenuStrip;
+            resources.ApplyResources(this.notifyIcon, "notifyIcon");
+            this.notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon_DoubleClick);
+            //
+            // notifyIconContextMenuStrip
+            //
+            this.notifyIconContextMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.notifyIconShowMenuItem,
+            this.notifyIconMailMenuItem,
+            this.notifyIconExitMenuItem});
+            this.notifyIconContextMenuStrip.Name = "notifyIconContext";
+            resources.ApplyResources(this.notifyIconContextMenuStrip, "notifyIconContextMenuStrip");
+            //
+            // notifyIconShowMenuItem
+            //
+            this.notifyIconShowMenuItem.Name = "notifyIconShowMenuItem";
+            resources.ApplyResources(this.notifyIconShowMenuItem, "notifyIconShowMenuItem");
+            this.notifyIconShowMenuItem.Click += new System.EventHandler(this.displayShowMenuItem_Click);
+            //
+            // notifyIconMailMenuItem
+            //
+            this.notifyIconMailMenuItem.CheckOnClick = true;
+            this.notifyIconMailMenuItem.Name = "notifyIconMailMenuItem";
+            resources.ApplyResources(this.notifyIconMailMenuItem, "notifyIconMailMenuItem");
+            //
+            // notifyIconExitMenuItem
+            //
+            this.notifyIconExitMenuItem.Name = "notifyIconExitMenuItem";
+            resources.ApplyResources(this.notifyIconExitMenuItem, "notifyIconExitMenuItem");
+            this.notifyIconExitMenuItem.Click += new System.EventHandler(this.ncidExitMenuItem_Click);
+            //
+            // menuStripMain
+            //
+            resources.ApplyResources(this.menuStripMain, "menuStripMain");
+            this.menuStripMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.ncidMenuItem,
+            this.editMenuItem,
+            this.displayMenuItem,
+            this.databaseMenuItem,
+            this.optionsMenuItem,
+            this.infoMenuItem});
+            this.menuStripMain.Name = "menuStripMain";
+            this.menuStripMain.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.menuStripMain_ItemClicked);
+            //
+            // ncidMenuItem
+            //
+            this.ncidMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.ncidConnectMenuItem,
+            this.ncidSaveMenuItem,
+            this.ncidExitMenuItem});
+            this.ncidMenuItem.Name = "ncidMenuItem";
+            resources.ApplyResources(this.ncidMenuItem, "ncidMenuItem");
+            //
+            // ncidConnectMenuItem
+            //
+            this.ncidConnectMenuItem.Name = "ncidConnectMenuItem";
+            resources.ApplyResources(this.ncidConnectMenuItem, "ncidConnectMenuItem");
+            this.ncidConnectMenuItem.Click += new System.EventHandler(this.ncidConnectMenuItem_Click);
+            //
+            // ncidSaveMenuItem
+            //
+            this.ncidSaveMenuItem.Name = "ncidSaveMenuItem";
+            resources.ApplyResources(this.ncidSaveMenuItem, "ncidSaveMenuItem");
+            this.ncidSaveMenuItem.Click += new System.EventHandler(this.ncidSaveMenuItem_Click);
+            //
+            // ncidExitMenuItem
+            //
+            this.ncidExitMenuItem.Name = "ncidExitMenuItem";
+            resources.ApplyResources(this.ncidExitMenuItem, "ncidExitMenuItem");
+            this.ncidExitMenuItem.Click += new System.EventHandler(this.ncidExitMenuItem_Click);
+            //
+            // editMenuItem
+            //
+            this.editMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.editCopyMenuItem,
+            this.editSelectAllMenuItem,
+            this.editClearAllMenuItem});
+            this.editMenuItem.Name = "editMenuItem";
+            resources.ApplyResources(this.editMenuItem, "editMenuItem");
+            //
+            // editCopyMenuItem
+            //
+            this.editCopyMenuItem.Name = "editCopyMenuItem";
+            resources.ApplyResources(this.editCopyMenuItem, "editCopyMenuItem");
+            this.editCopyMenuItem.Click += new System.EventHandler(this.editCopyMenuItem_Click);
+            //
+            // editSelectAllMenuItem
+            //
+            this.editSelectAllMenuItem.Name = "editSelectAllMenuItem";
+            resources.ApplyResources(this.editSelectAllMenuItem, "editSelectAllMenuItem");
+            this.editSelectAllMenuItem.Click += new System.EventHandler(this.editSelectAllMenuItem_Click);
+            //
+            // editClearAllMenuItem
+            //
+            this.editClearAllMenuItem.Name = "editClearAllMenuItem";
+            resources.ApplyResources(this.editClearAllMenuItem, "editClearAllMenuItem");
+            this.editClearAllMenuItem.Click += new System.EventHandler(this.editClearAllMenuItem_Click);
+            //
+            // displayMenuItem
+            //
+            this.displayMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.displayHideMenuItem,
+            this.displayShowMenuItem});
+            this.displayMenuItem.Name = "displayMenuItem";
+            resources.ApplyResources(this.displayMenuItem, "displayMenuItem");
+            //
+            // displayHideMenuItem
+            //
+            this.displayHideMenuItem.Name = "displayHideMenuItem";
+            resources.ApplyResources(this.displayHideMenuItem, "displayHideMenuItem");
+            this.displayHideMenuItem.Click += new System.EventHandler(this.displayHideMenuItem_Click);
+            this.displayHideMenuItem.Paint += new System.Windows.Forms.PaintEventHandler(this.displayHideMenuItem_Paint);
+            //
+            // displayShowMenuItem
+            //
+            this.displayShowMenuItem.Name = "displayShowMenuItem";
+            resources.ApplyResources(this.displayShowMenuItem, "displayShowMenuItem");
+            this.displayShowMenuItem.Click += new System.EventHandler(this.displayShowMenuItem_Click);
+            this.displayShowMenuItem.Paint += new System.Windows.Forms.PaintEventHandler(this.displayShowMenuItem_Paint);
+            //
+            // databaseMenuItem
+            //
+            this.databaseMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.databaseViewMenuItem,
+            this.databaseImportMenuItem,
+            this.databaseExportMenuItem,
+            this.databaseLookupMenuItem,
+            this.databaseToolsMenuItem});
+            this.databaseMenuItem.Name = "databaseMenuItem";
+            resources.ApplyResources(this.databaseMenuItem, "databaseMenuItem");
+            //
+            // databaseViewMenuItem
+            //
+            this.databaseViewMenuItem.Name = "databaseViewMenuItem";
+            resources.ApplyResources(this.databaseViewMenuItem, "databaseViewMenuItem");
+            this.databaseViewMenuItem.Click += new System.EventHandler(this.databaseViewMenuItem_Click);
+            //
+            // databaseImportMenuItem
+            //
+            this.databaseImportMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.databaseImportOutlookMenuItem,
+            this.databaseImportThunderbirdMenuItem,
+            this.databaseImportFileMenuItem,
+            this.databaseImportDatabaseMenuItem});
+            this.databaseImportMenuItem.Name = "databaseImportMenuItem";
+            resources.ApplyResources(this.databaseImportMenuItem, "databaseImportMenuItem");
+            //
+            // databaseImportOutlookMenuItem
+            //
+            this.databaseImportOutlookMenuItem.Name = "databaseImportOutlookMenuItem";
+            resources.ApplyResources(this.databaseImportOutlookMenuItem, "databaseImportOutlookMenuItem");
+            this.databaseImportOutlookMenuItem.Click += new System.EventHandler(this.databaseImportOutlookMenuItem_Click);
+            //
+            // databaseImportThunderbirdMenuItem
+            //
+            this.databaseImportThunderbirdMenuItem.Name = "databaseImportThunderbirdMenuItem";
+            resources.ApplyResources(this.databaseImportThunderbirdMenuItem, "databaseImportThunderbirdMenuItem");
+            this.databaseImportThunderbirdMenuItem.Click += new System.EventHandler(this.databaseImportThunderbirdMenuItem_Click);
+            //
+            // databaseImportFileMenuItem
+            //
+            this.databaseImportFileMenuItem.Name = "databaseImportFileMenuItem";
+            resources.ApplyResources(this.databaseImportFileMenuItem, "databaseImportFileMenuItem");
+            this.databaseImportFileMenuItem.Click += new System.EventHandler(this.databaseImportFileMenuItem_Click);
+            //
+            // databaseImportDatabaseMenuItem
+            //
+            this.databaseImportDatabaseMenuItem.Name = "databaseImportDatabaseMenuItem";
+            resources.ApplyResources(this.databaseImportDatabaseMenuItem, "databaseImportDatabaseMenuItem");
+            this.databaseImportDatabaseMenuItem.Click += new System.EventHandler(this.databaseImportDatabaseMenuItem_Click);
+            //
+            // databaseExportMenuItem
+            //
+            this.databaseExportMenuItem.Name = "databaseExportMenuItem";
+            resources.ApplyResources(this.databaseExportMenuItem, "databaseExportMenuItem");
+            this.databaseExportMenuItem.Click += new System.EventHandler(this.databaseExportMenuItem_Click);
+            //
+            // databaseLookupMenuItem
+            //
+            this.databaseLookupMenuItem.Name = "databaseLookupMenuItem";
+            resources.ApplyResources(this.databaseLookupMenuItem, "databaseLookupMenuItem");
+            this.databaseLookupMenuItem.Click += new System.EventHandler(this.databaseLookupMenuItem_Click);
+            //
+            // databaseToolsMenuItem
+            //
+            this.databaseToolsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.databaseToolsNewItem,
+            this.databaseToolsCompressMenuItem,
+            this.databaseToolsRepairMenuItem,
+            this.databaseToolsShrinkMenuItem,
+            this.databaseToolsVerifyMenuItem});
+            this.databaseToolsMenuItem.Name = "databaseToolsMenuItem";
+            resources.ApplyResources(this.databaseToolsMenuItem, "databaseToolsMenuItem");
+            //
+            // databaseToolsNewItem
+            //
+            this.databaseToolsNewItem.Name = "databaseToolsNewItem";
+            resources.ApplyResources(this.databaseToolsNewItem, "databaseToolsNewItem");
+            this.databaseToolsNewItem.Click += new System.EventHandler(this.databaseNewMenuItem_Click);
+            //
+            // databaseToolsCompressMenuItem
+            //
+            this.databaseToolsCompressMenuItem.Name = "databaseToolsCompressMenuItem";
+            resources.ApplyResources(this.databaseToolsCompressMenuItem, "databaseToolsCompressMenuItem");
+            this.databaseToolsCompressMenuItem.Click += new System.EventHandler(this.databaseToolsCompressMenuItem_Click);
+            //
+            // databaseToolsRepairMenuItem
+            //
+            this.databaseToolsRepairMenuItem.Name = "databaseToolsRepairMenuItem";
+            resources.ApplyResources(this.databaseToolsRepairMenuItem, "databaseToolsRepairMenuItem");
+            this.databaseToolsRepairMenuItem.Click += new System.EventHandler(this.databaseToolsRepairMenuItem_Click);
+            //
+            // databaseToolsShrinkMenuItem
+            //
+            this.databaseToolsShrinkMenuItem.Name = "databaseToolsShrinkMenuItem";
+            resources.ApplyResources(this.databaseToolsShrinkMenuItem, "databaseToolsShrinkMenuItem");
+            this.databaseToolsShrinkMenuItem.Click += new System.EventHandler(this.databaseToolsShrinkMenuItem_Click);
+            //
+            // databaseToolsVerifyMenuItem
+            //
+            this.databaseToolsVerifyMenuItem.Name = "databaseToolsVerifyMenuItem";
+            resources.ApplyResources(this.databaseToolsVerifyMenuItem, "databaseToolsVerifyMenuItem");
+            this.databaseToolsVerifyMenuItem.Click += new System.EventHandler(this.databaseToolsVerifyMenuItem_Click);
+            //
+            // optionsMenuItem
+            //
+            this.optionsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.optionsSettings,
+            this.optionsEMail,
+            this.optionsUpdateMenuItem});
+            this.optionsMenuItem.Name = "optionsMenuItem";
+            resources.ApplyResources(this.optionsMenuItem, "optionsMenuItem");
+            //
+            // optionsSettings
+            //
+            this.optionsSettings.Name = "optionsSettings";
+            resources.ApplyResources(this.optionsSettings, "optionsSettings");
+            this.optionsSettings.Click += new System.EventHandler(this.optionsSettings_Click);
+            //
+            // optionsEMail
+            //
+            this.optionsEMail.Name = "optionsEMail";
+            resources.ApplyResources(this.optionsEMail, "optionsEMail");
+            this.optionsEMail.Click += new System.EventHandler(this.optionsEMail_Click);
+            //
+            // optionsUpdateMenuItem
+            //
+            this.optionsUpdateMenuItem.Name = "optionsUpdateMenuItem";
+            resources.ApplyResources(this.optionsUpdateMenuItem, "optionsUpdateMenuItem");
+            this.optionsUpdateMenuItem.Click += new System.EventHandler(this.optionsUpdateMenuItem_Click);
+            //
+            // infoMenuItem
+            //
+            this.infoMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.infoAboutMenuItem,
+            this.infoDonateMenuItem});
+            this.infoMenuItem.Name = "infoMenuItem";
+            resources.ApplyResources(this.infoMenuItem, "infoMenuItem");
+            //
+            // infoAboutMenuItem
+            //
+            this.infoAboutMenuItem.Name = "infoAboutMenuItem";
+            resources.ApplyResources(this.infoAboutMenuItem, "infoAboutMenuItem");
+            this.infoAboutMenuItem.Click += new System.EventHandler(this.infoAboutMenuItem_Click);
+            //
+            // infoDonateMenuItem
+            //
+            this.infoDonateMenuItem.Name = "infoDonateMenuItem";
+            resources.ApplyResources(this.infoDonateMenuItem, "infoDonateMenuItem");
+            this.infoDonateMenuItem.Click += new System.EventHandler(this.infoDonateMenuItem_Click);
+            //
+            // ExitTimer
+            //
+            this.ExitTimer.Interval = 90000;
+            this.ExitTimer.Tick += new System.EventHandler(this.ExitTimer_Tick);
+            //
+            // FormMain
+            //
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.statusBar);
+            this.Controls.Add(this.menuStripMain);
+            this.Controls.Add(this.tbox);
+            this.DoubleBuffered = true;
+            this.MainMenuStrip = this.menuStripMain;
+            this.Name = "FormMain";
+            this.ShowInTaskbar = false;
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Main_FormClosing);
+            this.Load += new System.EventHandler(this.Main_Load);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.FormMain_Paint);
+            this.Resize += new System.EventHandler(this.Main_Resize);
+            this.statusBar.ResumeLayout(false);
+            this.statusBar.PerformLayout();
+            this.notifyIconContextMenuStrip.ResumeLayout(false);
+            this.menuStripMain.ResumeLayout(false);
+            this.menuStripMain.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        public void ImportCSV(String[] fileNames)
+        {
+            using (WaitCursor.Show())
+            {
+                foreach (String filename in fileNames)
+                {
+                    ImportReverseCsv(filename);
+                }
+            }
+        }
+
+        void ImportReverseCsv(String ReverseFile)
+        {
+            if (!File.Exists(ReverseFile))
+            {
+                return;
+            }
+
+            String ListDelimiter = culture.TextInfo.ListSeparator;
+
+            Regex parser = new Regex("(?'number'.*)" + ListDelimiter + "(?'name'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            try
+            {
+                using (StreamReader stream = new StreamReader(ReverseFile))
+                using (WaitCursor.Show())
+                {
+                    String fileline;
+                    while ((fileline = stream.ReadLine()) != null)
+                    {
+                        if (stream.EndOfStream)
+                            return;
+
+                        if (fileline.Length > 0 && fileline[0] != '#')
+                        {
+                            if (parser.IsMatch(fileline))
+                            {
+                                Match match = parser.Match(fileline);
+                                String number = match.Groups["number"].ToString().Trim();
+                                String name = match.Groups["name"].ToString().Trim();
+                                if ((number.Length > 0) && (name.Length > 0))
+                                {
+                                    database.StoreReverse(number, name);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (FileNotFoundException)
+            {
+            }
+        }
+
+        void ImportDatabase(String filename)
+        {
+            String connString = "Data Source=\"" + filename + "\"";
+            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import " + connString);
+
+            SqlCeConnection dbConnection = null;
+            using (WaitCursor.Show())
+            {
+                Int32 RowCount = 0;
+
+                progressBar.Width = sbCallState.Width;
+                sbCallState.Visible = false;
+                progressBar.Visible = true;
+                statusBar.Invalidate();
+                try
+                {
+                    try
+                    {
+                        // import CALL
+                        dbConnection = new SqlCeConnection(connString);
+                        dbConnection.Open();
+                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import CALL");
+                        SqlCeCommand SqlSelect = new SqlCeCommand(@"SELECT Count(*) from CALL", dbConnection);
+                        Int32 calls = (Int32)SqlSelect.ExecuteScalar();
+                        SqlSelect.Dispose();
+                        SqlSelect = new SqlCeCommand(@"SELECT Count(*) from REVERSE", dbConnection);
+                        Int32 reverse = (Int32)SqlSelect.ExecuteScalar();
+                        SqlSelect.Dispose();
+                        progressBar.Maximum = calls + reverse;
+
+                        // very old databases without INOUT-Column and primary key on call time
+                        String GetAllCalls = @"select * from CALL order by CALLTIME, NUMBER, LINE";
+                        using (SqlCeCommand select = new SqlCeCommand(GetAllCalls, dbConnection))
+                        {
+                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL import : " + GetAllCalls);
+                            SqlCeDataReader reader = select.ExecuteReader(CommandBehavior.SequentialAccess);
+                            using (WaitCursor.Show())
+                            {
+                                Int32[] Cols = new Int32[6];
+                                Int32[] ColType = new Int32[6];
+
+                                int FieldCount = reader.FieldCount;
+                                for (Int32 n = 0; n < 6; n++)
+                                {
+                                    ColType[n] = Cols[n] = -1;
+                                }
+
+                                for (int i = 0; i < FieldCount; i++)
+                                {
+                                    String FieldName = reader.GetName(i).ToUpper();
+                                    switch (FieldName)
+                                    {
+                                        case "CALLTIME":
+                                            Cols[0] = i;
+                                            ColType[i] = 0;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import CALLTIME=" + i);
+                                            break;
+                                        case "LINE":
+                                            Cols[2] = i;
+                                            ColType[i] = 1;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import LINE=" + i);
+                                            break;
+                                        case "NUMBER":
+                                            Cols[1] = i;
+                                            ColType[i] = 2;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import NUMBER=" + i);
+                                            break;
+                                        case "INOUT":
+                                            Cols[3] = i;
+                                            ColType[i] = 3;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import INOUT=" + i);
+                                            break;
+                                        case "MESSAGE":
+                                            Cols[4] = i;
+                                            ColType[i] = 4;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import MESSAGE=" + i);
+                                            break;
+                                        case "NAME":
+                                            Cols[5] = i;
+                                            ColType[i] = 5;
+                                            Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import NAME=" + i);
+                                            break;
+                                    }
+                                }
+
+                                while (reader.Read())
+                                {
+                                    try
+                                    {
+                                        DateTime CallTime = DateTime.MinValue;
+                                        String Number = String.Empty;
+                                        String Line = String.Empty;
+                                        String InOut = "I"; /* default to inbound */
+                                        String Message = String.Empty;
+                                        String Name = String.Empty;
+
+                                        for (int i = 0; i < FieldCount; i++)
+                                        {
+                                            switch (ColType[i])
+                                            {
+                                                case -1:
+                                                    break;
+
+                                                case 0: // CALLTIME
+                                                    CallTime = reader.GetDateTime(Cols[0]);
+                                                    break;
+
+                                                case 1: // LINE
+                                                    if (reader.GetFieldType(Cols[2]) == typeof(Int32))
+                                                    {
+                                                        Line = reader.GetInt32(Cols[2]).ToString();
+                                                    }
+                                                    else
+                                                    {
+                                                        Line = reader.GetString(2);
+                                                    }
+                                                    break;
+
+                                                case 2: // NUMBER
+                                                    Number = reader.GetString(Cols[1]);
+                                                    break;
+
+                                                case 3: // INOUT
+                                                    if ((Cols[3] >= 0) && !reader.IsDBNull(Cols[3]))
+                                                    {
+                                                        InOut = reader.GetString(Cols[3]);
+                                                    }
+                                                    break;
+
+                                                case 4: // MESSAGE
+                                                    if ((Cols[4] >= 0) && !reader.IsDBNull(Cols[4]))
+                                                    {
+                                                        Message = reader.GetString(Cols[4]);
+                                                    }
+                                                    break;
+
+                                                case 5: //NAME
+                                                    if ((Cols[5] >= 0) && !reader.IsDBNull(Cols[5]))
+                                                    {
+                                                        Name = reader.GetString(Cols[5]);
+                                                    }
+                                                    break;
+                                            }
+                                        }
+                                        database.StoreDB(CallTime, Number, Line, InOut[0], Message, Name);
+                                        RowCount++;
+                                        progressBar.Value = RowCount;
+                                        progressBar.Invalidate();
+                                    }
+                                    catch (SqlCeException SqlE)
+                                    {
+                                        Helper.LogException(SqlE);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    catch (SqlCeException SqlE)
+                    {
+                        Helper.LogException(SqlE);
+                    }
+                    finally
+                    {
+                        if (dbConnection != null)
+                        {
+                            dbConnection.Close();
+                        }
+                        dbConnection = null;
+                    }
+
+                    // import REVERSE
+                    SqlCeConnection dbConnectionOut = new SqlCeConnection(BuildConnectionString());
+                    Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import REVERSE");
+
+                    Monitor.Enter(databaseMonitor);
+                    try
+                    {
+                        dbConnection = new SqlCeConnection(connString);
+                        dbConnection.Open();
+                        dbConnectionOut.Open();
+                        String GetAllReverse = @"select * from REVERSE order by NUMBER";
+                        String InsertReverse = @"INSERT REVERSE (NUMBER,NAME,PICTURE) VALUES(@number,@name,@picture)";
+                        SqlCeCommand SqlInsert = new SqlCeCommand(InsertReverse, dbConnectionOut);
+                        SqlCeCommand select = new SqlCeCommand(GetAllReverse, dbConnection);
+                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL import : " + GetAllReverse);
+                        SqlCeDataReader reader = select.ExecuteReader(CommandBehavior.SequentialAccess);
+                        using (WaitCursor.Show())
+                        {
+                            Int32[] Cols = new Int32[3];
+                            Int32[] ColType = new Int32[3];
+
+                            int FieldCount = reader.FieldCount;
+                            for (Int32 n = 0; n < FieldCount; n++)
+                            {
+                                ColType[n] = Cols[n] = -1;
+                            }
+
+                            for (int i = 0; i < reader.FieldCount; i++)
+                            {
+                                String FieldName = reader.GetName(i).ToUpper();
+                                switch (FieldName)
+                                {
+                                    case "NUMBER":
+                                        Cols[0] = i;
+                                        ColType[i] = 0;
+                                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import NUMBER=" + i);
+                                        break;
+
+                                    case "NAME":
+                                        Cols[1] = i;
+                                        ColType[i] = 1;
+                                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import NAME=" + i);
+                                        break;
+
+                                    case "PICTURE":
+                                        Cols[2] = i;
+                                        ColType[i] = 2;
+                                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import PICTURE=" + i);
+                                        break;
+                                }
+                            }
+
+                            while (reader.Read())
+                            {
+                                String Number = String.Empty;
+                                String Name = String.Empty;
+                                byte[] Image = null;
+
+                                for (int i = 0; i < FieldCount; i++)
+                                {
+                                    switch (ColType[i])
+                                    {
+                                        case -1:
+                                            break;
+                                        case 0: // NUMBER
+                                            Number = reader.GetString(Cols[0]);
+                                            break;
+                                        case 1: // NAME
+                                            Name = reader.GetString(Cols[1]);
+                                            break;
+                                        case 2: // PICTURE
+                                            if ((Cols[2] >= 0) && !reader.IsDBNull(Cols[2]))
+                                            {
+                                                System.Data.SqlTypes.SqlBinary blob = reader.GetSqlBinary(Cols[2]);
+                                                Image = blob.Value;
+                                            }
+                                            break;
+                                    }
+                                }
+                                database.StoreReverse(Number, Name);
+                                if (Image != null)
+                                {
+                                    database.StoreReversePicture(Number, Image);
+                                }
+
+                                RowCount++;
+                                progressBar.Value = RowCount;
+                                progressBar.Invalidate();
+                            }
+                        }
+                    }
+                    catch (SqlCeException SqlE)
+                    {
+                        if (SqlE.NativeError == 25016)
+                        { // Missing REVERSE Table
+                            return;
+                        }
+                        Helper.LogException(SqlE);
+                    }
+                    finally
+                    {
+                        Monitor.Exit(databaseMonitor);
+                        if (dbConnection != null)
+                        {
+                            dbConnection.Close();
+                        }
+                        if (dbConnectionOut != null)
+                        {
+                            dbConnectionOut.Close();
+                        }
+                        dbConnection = null;
+                        dbConnectionOut = null;
+                        Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "DB Import exit.");
+                    }
+                }
+                finally
+                {
+                    sbCallState.Visible = true;
+                    progressBar.Visible = false;
+                    statusBar.Invalidate();
+                }
+            }
+        }
+
+        void ImportVcf(String[] filenames)
+        {
+            using (WaitCursor.Show())
+            {
+                foreach (String filename in filenames)
+                {
+                    Thought.vCards.vCard card = new Thought.vCards.vCard(filename);
+                    PhoneBookEntry phonebook = new PhoneBookEntry();
+                    phonebook.Name = String.Format(Settings.Default.vCard_FullName, card.Title, card.GivenName, card.FamilyName);
+                    if (card.Photos.Count > 0)
+                    {
+                        phonebook.PictureBytes = (card.Photos[0]).GetBytes();
+                    }
+                    foreach (Thought.vCards.vCardPhone p in card.Phones)
+                    {
+                        String FullNumber = p.FullNumber;
+                        // set standard-area-code if anyone is available
+                        PhoneNumber number = new PhoneNumber(p.FullNumber);
+                        if (!number.HasAreaCode)
+                        {
+                            FullNumber = PhoneNumber.AreaPrefix + PhoneNumber.AreaCode + number.ToString();
+                        }
+
+                        phonebook.Number = FullNumber;
+                        database.StoreReverse(phonebook);
+                    }
+                }
+            }
+        }
+
+        void ImportXML(String[] filenames)
+        {
+            String strXML;
+            String strElement;
+            String strNumber;
+            String strName;
+            String strLine;
+            String strMessage;
+            Char cInOut;
+            DateTime dtTime;
+            PhoneBookEntry reverseCache;
+            using (WaitCursor.Show())
+            {
+                foreach (String filename in filenames)
+                {
+                    if (File.Exists(filename))
+                    {
+                        XmlReaderSettings ReaderSettings = new XmlReaderSettings();
+                        ReaderSettings.CloseInput = true;
+                        ReaderSettings.IgnoreComments = true;
+                        ReaderSettings.IgnoreWhitespace = true;
+                        ReaderSettings.IgnoreProcessingInstructions = true;
+                        ReaderSettings.DtdProcessing = DtdProcessing.Prohibit;
+
+                        SqlCeConnection dbConnection = new SqlCeConnection(BuildConnectionString());
+
+                        String schema = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ncid.xsd");
+
+                        if (File.Exists(schema))
+                        {
+                            ReaderSettings.Schemas.Add(null, schema);
+                            ReaderSettings.ValidationType = ValidationType.Schema;
+                        }
+
+                        try
+                        {
+                            Monitor.Enter(databaseMonitor);
+                            dbConnection.Open();
+                            XmlReader xmlreader = XmlReader.Create(filename, ReaderSettings);
+                            try
+                            {
+                                xmlreader.MoveToContent();
+                                using (WaitCursor.Show())
+                                {
+                                    Boolean Read = true;
+                                    while (Read)
+                                    {
+                                        try
+                                        {
+                                            Read = xmlreader.Read();
+                                        }
+                                        catch (System.Xml.Schema.XmlSchemaValidationException e1)
+                                        {
+                                            strXML = String.Format("Xml Schema Validation Error in {0} at line {1} position {2}: {3}", filename, e1.LineNumber, e1.LinePosition, e1.Message);
+                                            Trace.TraceError(strXML);
+                                            MessageBox.Show(strXML, "XML Scheme Validation Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                            return;
+                                        }
+                                        switch (xmlreader.NodeType)
+                                        {
+                                            case XmlNodeType.Element:
+                                                {
+                                                    strElement = xmlreader.Name.ToLower();
+                                                    switch (strElement)
+                                                    {
+                                                        case "entry":
+                                                            {
+                                                                PhoneBookEntry entry = new PhoneBookEntry();
+                                                                if (xmlreader.HasAttributes)
+                                                                {
+                                                                    while (xmlreader.MoveToNextAttribute())
+                                                                    {
+                                                                        strXML = xmlreader.Name.ToLower();
+                                                                        switch (strXML)
+                                                                        {
+                                                                            case "number":
+                                                                                entry.Number = xmlreader.Value.Trim();
+                                                                                break;
+                                                                            case "name":
+                                                                                entry.Name = xmlreader.Value.Trim();
+                                                                                break;
+                                                                            case "picture":
+                                                                                Byte[] bytes = new Byte[xmlreader.Value.Length];
+                                                                                xmlreader.ReadContentAsBase64(bytes, 0, bytes.Length);
+                                                                                entry.PictureBytes = bytes;
+                                                                                break;
+                                                                        }
+                                                                    }
+                                                                }
+                                                                if (entry.IsValid)
+                                                                {
+                                                                    if (!reverseLookup.ContainsKey(entry.Number))
+                                                                    {
+                                                                        reverseLookup.Add(entry.Number, entry);
+                                                                    }
+                                                                    database.StoreReverse(entry);
+                                                                }
+                                                                break;
+                                                            }
+                                                        case "call":
+                                                            {
+                                                                strNumber = String.Empty;
+                                                                strName = String.Empty;
+                                                                strLine = String.Empty;
+                                                                strMessage = String.Empty;
+                                                                cInOut = 'I';
+                                                                dtTime = new DateTime();
+
+                                                                if (xmlreader.HasAttributes)
+                                                                {
+                                                                    while (xmlreader.MoveToNextAttribute())
+                                                                    {
+                                                                        strXML = xmlreader.Name.ToLower();
+                                                                        switch (strXML)
+                                                                        {
+                                                                            case "datetime":
+                                                                                dtTime = DateTime.Parse(xmlreader.Value);
+                                                                                break;
+                                                                            case "number":
+                                                                                strNumber = xmlreader.Value.Trim();
+                                                                                break;
+                                                                            case "line":
+                                                                                strLine = xmlreader.Value.Trim();
+                                                                                break;
+                                                                            case "inout":
+                                                                                cInOut = xmlreader.Value.Trim().ToUpper()[0];
+                                                                                break;
+                                                                            case "name":
+                                                                                strName = xmlreader.Value.Trim();
+                                                                                break;
+                                                                            case "mesg":
+                                                                                strMessage = xmlreader.Value.Trim();
+                                                                                break;
+                                                                        }
+                                                                    }
+                                                                }
+
+                                                                if (strNumber.Length > 0)
+                                                                {
+                                                                    if (strName.Length == 0)
+                                                                    {
+                                                                        reverseCache = Lookup(strNumber);
+                                                                        strName = reverseCache.Name;
+                                                                        if (strName.Length > 0)
+                                                                        {
+                                                                            strName = reverseCache.Name;
+                                                                        }
+                                                                    }
+                                                                    database.StoreDB(dtTime, strNumber, strLine, cInOut, strMessage, strName);
+                                                                }
+                                                                break;
+                                                            }
+                                                    }
+                                                    break;
+                                                }
+                                            default:
+                                                break;
+                                        }
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                if (xmlreader != null)
+                                {
+                                    ((IDisposable)xmlreader).Dispose();
+                                }
+                            }
+                        }
+                        finally
+                        {
+                            dbConnection.Close();
+                            Monitor.Exit(databaseMonitor);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
