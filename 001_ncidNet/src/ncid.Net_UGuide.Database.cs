@@ -74,7 +74,16 @@ namespace ncid.Net
                     AddFileSecurity(dbFilename, identity, FileSystemRights.ReadData | FileSystemRights.WriteData | FileSystemRights.AppendData |
                         FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes | FileSystemRights.ReadAttributes |
                         FileSystemRights.WriteAttributes | FileSystemRights.ReadPermissions);
-                    AddFileSecurity(dbFilename, WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl);
+                    // The account's SID is known on Windows only (Mono throws NotImplementedException
+                    // for it); like a failed rule, a missing one never stops creation of the database.
+                    try
+                    {
+                        AddFileSecurity(dbFilename, WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl);
+                    }
+                    catch (NotImplementedException E)
+                    {
+                        Helper.LogException(E);
+                    }
 
                     SqlCeConnection dbConnection = new SqlCeConnection(BuildConnectionString());
                     try

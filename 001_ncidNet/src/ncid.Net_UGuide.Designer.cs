@@ -523,9 +523,6 @@ namespace ncid.Net
                     String fileline;
                     while ((fileline = stream.ReadLine()) != null)
                     {
-                        if (stream.EndOfStream)
-                            return;
-
                         if (fileline.Length > 0 && fileline[0] != '#')
                         {
                             if (parser.IsMatch(fileline))
@@ -661,7 +658,7 @@ namespace ncid.Net
                                                     }
                                                     else
                                                     {
-                                                        Line = reader.GetString(2);
+                                                        Line = reader.GetString(Cols[2]);
                                                     }
                                                     break;
 
@@ -1001,7 +998,7 @@ namespace ncid.Net
                                                                             case "name":
                                                                                 strName = xmlreader.Value.Trim();
                                                                                 break;
-                                                                            case "mesg":
+                                                                            case "message":
                                                                                 strMessage = xmlreader.Value.Trim();
                                                                                 break;
                                                                         }

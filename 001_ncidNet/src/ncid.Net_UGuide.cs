@@ -74,11 +74,11 @@ namespace ncid.Net
         /// </summary>
         readonly static Regex cidLogRegexDMY = new Regex(@"^(?'type'(CID|OUT|HUP|BLK))(?'log'LOG)?:\s*\*((DATE\*(?'day'\d{2})(?'month'\d{2})(?'year'\d{4})\*)|(TIME\*(?'hour'\d{2})(?'minute'\d{2})\*)|(LINE\*(?'line'[^\*]*)\*)|(NMBR\*(?'number'[^\*]*)\*)|(MESG\*(?'message'[^\*]*)\*)|(NAME\*(?'name'[^\*]*)\*))*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         /// <summary>
-        /// In this variant the month group sits before the DATE keyword rather than inside it.
-        /// ParseNcidLine uses this pattern only as the gate, then picks the DMY or MDY pattern by
-        /// the CIDFormat setting.
+        /// Month-day-year layout, the server's own: DATE is followed by MMDDYYYY. ParseNcidLine
+        /// uses this pattern as the gate, then picks the DMY or MDY pattern by the CIDFormat
+        /// setting.
         /// </summary>
-        readonly static Regex cidLogRegexMDY = new Regex(@"^(?'type'(CID|OUT|HUP|BLK))(?'log'LOG)?:\s*\*((?'month'\d{2})(DATE\*(?'day'\d{2})(?'year'\d{4})\*)|(TIME\*(?'hour'\d{2})(?'minute'\d{2})\*)|(LINE\*(?'line'[^\*]*)\*)|(NMBR\*(?'number'[^\*]*)\*)|(MESG\*(?'message'[^\*]*)\*)|(NAME\*(?'name'[^\*]*)\*))*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        readonly static Regex cidLogRegexMDY = new Regex(@"^(?'type'(CID|OUT|HUP|BLK))(?'log'LOG)?:\s*\*((DATE\*(?'month'\d{2})(?'day'\d{2})(?'year'\d{4})\*)|(TIME\*(?'hour'\d{2})(?'minute'\d{2})\*)|(LINE\*(?'line'[^\*]*)\*)|(NMBR\*(?'number'[^\*]*)\*)|(MESG\*(?'message'[^\*]*)\*)|(NAME\*(?'name'[^\*]*)\*))*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         /// <summary>
         /// The line and number groups each take exactly one character after their markers, and the
         /// number must begin with '-'.
