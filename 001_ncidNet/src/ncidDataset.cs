@@ -26,7 +26,6 @@ namespace ncid.Net
             this.REVERSE.Columns.Add("NUMBER", typeof(string));
             this.REVERSE.Columns.Add("NAME", typeof(string));
             this.REVERSE.Columns.Add("PICTURE", typeof(byte[]));
-            this.REVERSE.PrimaryKey = new DataColumn[] { this.REVERSE.Columns["NUMBER"] };
             this.Tables.Add(this.REVERSE);
         }
 
@@ -60,8 +59,8 @@ namespace ncid.Net.ncidDatasetTableAdapters
         public bool ClearBeforeFill { get; set; }
 
         /// <summary>
-        /// Loads the rows that the condition selects; a row that is already in the table with the
-        /// same key is replaced.
+        /// Loads the rows that the condition selects; where the table has a key, a row that is
+        /// already in it with the same key is replaced.
         /// </summary>
         protected void FillWhere(DataTable dataTable, string condition, params SqlCeParameter[] parameters)
         {
@@ -81,14 +80,12 @@ namespace ncid.Net.ncidDatasetTableAdapters
                         command.Parameters.Add(parameter);
                     SqlCeDataReader reader = command.ExecuteReader(CommandBehavior.Default);
                     object[] values = new object[reader.FieldCount];
-                    dataTable.BeginLoadData();
                     while (reader.Read())
                     {
                         for (int i = 0; i < values.Length; i++)
                             values[i] = reader.GetValue(i);
                         dataTable.LoadDataRow(values, LoadOption.OverwriteChanges);
                     }
-                    dataTable.EndLoadData();
                     reader.Close();
                 }
             }
@@ -128,6 +125,9 @@ namespace ncid.Net.ncidDatasetTableAdapters
                     switch (row.RowState)
                     {
                         case DataRowState.Added:
+                            // The grid's empty new row has no key yet and is no entry.
+                            if (Array.Exists(this.keyColumns, key => row.IsNull(key)))
+                                continue;
                             sql = "insert into " + this.tableName + " (" + names + ") values (" + values + ")";
                             break;
                         case DataRowState.Modified:

@@ -1,0 +1,226 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ncid.Net.ncidDatasetTableAdapters;
+using Xunit;
+
+namespace ncid.Net.Tests
+{
+    /// <summary>
+    /// Database > View: the call list and the phone book.
+    /// </summary>
+    public class DataViewTests
+    {
+        static readonly DateTime day = new DateTime(2026, 12, 14);
+
+        /// <summary>
+        /// The window as the menu opens it, once its first fill has run.
+        /// </summary>
+        static FormData Open(Client client)
+        {
+            FormData data = Ui.Run(() =>
+            {
+                FormData form = new FormData();
+                form.ConnectString = client.Form.BuildConnectionString();
+                form.Show();
+                return form;
+            });
+            Ui.Until(() => Ui.Run(() => Ui.Field<REVERSETableAdapter>(data, "reverseTableAdapter").Connection != null));
+            return data;
+        }
+
+        static DataGridView Grid(FormData data, string name)
+        {
+            return Ui.Field<DataGridView>(data, name);
+        }
+
+        /// <summary>
+        /// One column of the grid's rows, in the order shown.
+        /// </summary>
+        static string Column(FormData data, string grid, string column)
+        {
+            return Ui.Run(() => string.Join(",", Grid(data, grid).Rows.Cast<DataGridViewRow>()
+                .Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells[column].Value))));
+        }
+
+        static void Select(FormData data, params int[] rows)
+        {
+            Ui.Run(() =>
+            {
+                DataGridView grid = Grid(data, "callDataGrid");
+                grid.ClearSelection();
+                foreach (int row in rows)
+                    grid.Rows[row].Selected = true;
+            });
+        }
+
+        /// <summary>
+        /// The Delete key on a grid's selected rows. The navigators' Delete buttons remove rows
+        /// with Rows.Remove, which under Mono leaves a bound grid's data rows in place.
+        /// </summary>
+        static void PressDelete(DataGridView grid)
+        {
+            Ui.Run(() => typeof(DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Delete }));
+        }
+
+        /// <summary>
+        /// A handler that stores into the phone book and then refills its grid. Mono's
+        /// DataGridView cannot refill that grid, which keeps a row for new entries: ResetBindings
+        /// throws ArgumentOutOfRangeException. The database work is done before.
+        /// </summary>
+        static void RefillingPhoneBook(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Assert.True(e.GetBaseException() is ArgumentOutOfRangeException, e.ToString());
+            }
+        }
+
+        [Fact]
+        public void CallsShowNewestFirstAndFilterByDirectionNumberAndLine()
+        {
+            using (Client client = new Client())
+            {
+                client.Db.StoreDB(day.AddHours(9), "5550100", "1", 'I', "", "");
+                client.Db.StoreDB(day.AddHours(10), "5550101", "2", 'O', "", "");
+                client.Db.StoreDB(day.AddHours(11), "5550100", "1", 'O', "", "");
+                client.Db.StoreDB(day.AddHours(12), "5550102", "2", 'I', "", "");
+                FormData data = Open(client);
+                Assert.Equal("5550102,5550100,5550101,5550100", Column(data, "callDataGrid", "nUMBERDataGridViewTextBoxColumn"));
+
+                Ui.Run(() => Ui.Field<ToolStripButton>(data, "btnFilterOut").Checked = false);
+                Ui.Click(data, "btnFilter_Click");
+                Assert.Equal("5550102,5550100", Column(data, "callDataGrid", "nUMBERDataGridViewTextBoxColumn"));
+
+                Ui.Run(() => Ui.Field<ToolStripButton>(data, "btnFilterOut").Checked = true);
+                Ui.Click(data, "btnFilter_Click");
+                Select(data, 1);
+                Ui.Call(data, "SetFilter", true);
+                Assert.Equal("11:00 O,09:00 I", Ui.Run(() => string.Join(",", Grid(data, "callDataGrid").Rows.Cast<DataGridViewRow>()
+                    .Select(r => ((DateTime)r.Cells[0].Value).ToString("HH:mm") + " " + r.Cells["INOUT"].Value))));
+
+                Ui.Call(data, "SetFilter", false);
+                Ui.Run(() => Ui.Field<ToolStripComboBox>(data, "reverseNavigatorFilterSelection").SelectedIndex = 1);
+                Select(data, 0);
+                Ui.Call(data, "SetFilter", true);
+                Assert.Equal("5550102,5550101", Column(data, "callDataGrid", "nUMBERDataGridViewTextBoxColumn"));
+            }
+        }
+
+        [Fact]
+        public void DeletedCallsAreRemovedFromTheDatabaseOnSave()
+        {
+            using (Client client = new Client())
+            {
+                client.Db.StoreDB(day.AddHours(9), "5550100", "1", 'I', "", "");
+                client.Db.StoreDB(day.AddHours(10), "5550101", "1", 'I', "", "");
+                client.Db.StoreDB(day.AddHours(11), "5550102", "1", 'I', "", "");
+                FormData data = Open(client);
+
+                Select(data, 0, 2);
+                PressDelete(Grid(data, "callDataGrid"));
+                Assert.Equal(3, client.Rows("select * from CALL").Count);
+                Ui.Click(data, "cellNavigatorSaveItem_Click");
+
+                Assert.Equal("2026-12-14 10:00 1|5550101|I||", client.Calls());
+            }
+        }
+
+        [Fact]
+        public void PhoneBookChangesAreWrittenOnSave()
+        {
+            using (Client client = new Client())
+            {
+                client.Db.StoreReverse("5550100", "Ann");
+                client.Db.StoreReverse("5550101", "Bob");
+                FormData data = Open(client);
+                BindingSource phoneBook = Ui.Field<BindingSource>(data, "reverseDataSource");
+                DataGridView grid = Grid(data, "reverseDataGrid");
+                Ui.Run(() => Ui.Field<TabControl>(data, "tabControlDB").SelectedIndex = 1);
+
+                Ui.Run(() =>
+                {
+                    DataRowView typed = phoneBook.Cast<DataRowView>().Single(r => r.IsNew);
+                    typed["NUMBER"] = "5550102";
+                    typed["NAME"] = "Cid";
+                    ((DataRowView)phoneBook[0])["NAME"] = "Anna";
+                    grid.ClearSelection();
+                    grid.Rows.Cast<DataGridViewRow>().First(r => "Bob".Equals(r.Cells[1].Value)).Selected = true;
+                });
+                PressDelete(grid);
+                Ui.Click(data, "reverseNavigatorSaveItem_Click");
+
+                Assert.Equal("5550100 Anna,5550102 Cid", string.Join(",", client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1])));
+            }
+        }
+
+        [Fact]
+        public void CopyToPhoneBookAndANameEditReachTheCalls()
+        {
+            using (Client client = new Client())
+            {
+                client.Db.StoreDB(day.AddHours(9), "5550100", "1", 'I', "", "");
+                client.Db.StoreDB(day.AddHours(10), "5550101", "1", 'I', "", "Bob");
+                client.Db.StoreDB(day.AddHours(11), "5550100", "1", 'I', "", "");
+                FormData data = Open(client);
+                DataGridView calls = Grid(data, "callDataGrid");
+
+                Ui.Run(() => calls.CurrentCell = calls.Rows[1].Cells[5]);
+                RefillingPhoneBook(() => Ui.Click(data, "callNavigatorCopyItem_Click"));
+                Ui.Run(() => calls.CurrentCell = calls.Rows[0].Cells[5]);
+                RefillingPhoneBook(() => Ui.Click(data, "callNavigatorCopyItem_Click", f =>
+                {
+                    if (f.Text != ncid_Net.InputCallerNameTitle)
+                        return false;
+                    f.Controls["textBox"].Text = "Ann";
+                    ((Button)f.AcceptButton).PerformClick();
+                    return true;
+                }));
+                Assert.Equal("5550100 Ann,5550101 Bob", string.Join(",", client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1])));
+
+                Ui.Run(() => calls.CurrentCell = calls.Rows[2].Cells[5]);
+                Ui.Click(data, "editMenuItem_Click");
+                RefillingPhoneBook(() => Ui.Run(() =>
+                {
+                    calls.EditingControl.Text = "Anna";
+                    calls.EndEdit();
+                }));
+
+                Assert.Equal("2026-12-14 09:00 1|5550100|I||Anna\n" +
+                             "2026-12-14 10:00 1|5550101|I||Bob\n" +
+                             "2026-12-14 11:00 1|5550100|I||Anna", client.Calls());
+                Assert.Equal("Anna", client.Rows("select NAME from REVERSE where NUMBER = '5550100'")[0][0]);
+                Assert.Equal("Anna,Bob,Anna", Column(data, "callDataGrid", "nAMEDataGridViewTextBoxColumn"));
+            }
+        }
+
+        [Fact]
+        public void DroppedVCardJoinsThePhoneBookWithItsPicture()
+        {
+            using (Client client = new Client())
+            {
+                string card = Path.Combine(client.Folder, "ann.vcf");
+                File.WriteAllText(card, ImportTests.VCard);
+                FormData data = Open(client);
+
+                RefillingPhoneBook(() => Ui.Call(data, "reverseDataGrid_DragDrop", data,
+                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { card }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
+
+                Assert.Equal(new[] { "2035550100 Lee, Ann", "2035550101 Lee, Ann" },
+                    client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1]));
+                foreach (object[] row in client.Rows("select PICTURE from REVERSE"))
+                    using (Image picture = Image.FromStream(new MemoryStream((byte[])row[0])))
+                        Assert.Equal(new Size(4, 4), picture.Size);
+            }
+        }
+    }
+}
