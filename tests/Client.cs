@@ -74,13 +74,18 @@ namespace ncid.Net.Tests
             Ui.Call(Form, "ParseNcidLine", line);
         }
 
+        public List<object[]> Rows(string sql)
+        {
+            return Query(Database, sql);
+        }
+
         /// <summary>
         /// The rows that a query gives, read through the program's own database classes.
         /// </summary>
-        public List<object[]> Rows(string sql, string file = null)
+        public static List<object[]> Query(string file, string sql)
         {
             List<object[]> rows = new List<object[]>();
-            SqlCeConnection connection = new SqlCeConnection("Data Source=\"" + (file ?? Database) + "\"");
+            SqlCeConnection connection = new SqlCeConnection("Data Source=\"" + file + "\"");
             connection.Open();
             SqlCeDataReader reader = new SqlCeCommand(sql, connection).ExecuteReader(CommandBehavior.Default);
             while (reader.Read())

@@ -48,5 +48,70 @@ namespace ncid.Net.Tests
                 Assert.Contains("5550100 Ann", File.ReadAllText(file));
             }
         }
+    
+        [Fact]
+        public void SettingsDialogSavesItsSettingsAndTestsTheRing()
+        {
+            using (Client client = new Client())
+            {
+                client.Db.StoreDB(new DateTime(2026, 12, 14, 9, 30, 0), "5550100", "1", 'I', "", "");
+                client.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550101", "2", 'I', "", "");
+                string[] ringTest = new string[3];
+
+                Ui.Click(client.Form, "optionsSettings_Click", Ui.Form<FormSettings>(settings =>
+                {
+                    Ui.Field<CheckBox>(settings, "chbRing").Checked = true;
+                    Ui.Field<CheckBox>(settings, "chbLoop").Checked = true;
+                    Ui.Field<TrackBar>(settings, "trackVolume").Value = 55;
+                    Ui.Field<ComboBox>(settings, "cbLineNumberFormat").SelectedIndex = 2;
+                    Ui.Field<NumericUpDown>(settings, "numTimeout").Value = 30;
+                    CheckedListBox lines = Ui.Field<CheckedListBox>(settings, "chkNumberFilter");
+                    lines.SetItemChecked(lines.Items.IndexOf("2"), false);
+                    Button test = Ui.Field<Button>(settings, "btnTestSound");
+                    ringTest[0] = test.Text;
+                    test.PerformClick();
+                    ringTest[1] = test.Text;
+                    test.PerformClick();
+                    ringTest[2] = test.Text;
+                    Ui.Field<Button>(settings, "btnOK").PerformClick();
+                }));
+
+                Assert.Equal(new[] { "Test", "Stop", "Test" }, ringTest);
+                Settings.Default.Reload();
+                Assert.True(Settings.Default.RingPhoneSound);
+                Assert.True(Settings.Default.RingLoop);
+                Assert.Equal(55, Settings.Default.RingPhoneVolume);
+                Assert.Equal(2, Settings.Default.LineNumberFormat);
+                Assert.Equal(30, Settings.Default.ExitTimeOut);
+                Assert.Equal("1", Settings.Default.LineNumberFilter);
+                Assert.Equal("127.0.0.1", Settings.Default.Server);
+            }
+        }
+
+        [Fact]
+        public void MailDialogSavesTheMailSettingsAndKeepsTheStoredPassword()
+        {
+            using (Client client = new Client())
+            {
+                Ui.Click(client.Form, "optionsEMail_Click", Ui.Form<FormMail>(mail =>
+                {
+                    Ui.Field<CheckBox>(mail, "chbSendCall").Checked = true;
+                    Ui.Field<TextBox>(mail, "txtServer").Text = "127.0.0.1";
+                    Ui.Field<TextBox>(mail, "txtUser").Text = "ann";
+                    Ui.Field<TextBox>(mail, "txtMailFrom").Text = "ncid@example.org";
+                    Ui.Field<TextBox>(mail, "txtMailTo").Text = "ann@example.org";
+                    Ui.Field<Button>(mail, "btnOK").PerformClick();
+                }));
+
+                Settings.Default.Reload();
+                Assert.True(Settings.Default.SmtpSendCall);
+                Assert.Equal("127.0.0.1", Settings.Default.SmtpServer);
+                Assert.Equal("ann", Settings.Default.SmtpUser);
+                Assert.Equal("ncid@example.org", Settings.Default.SmtpMailFrom);
+                Assert.Equal("ann@example.org", Settings.Default.SmtpMailTo);
+                Assert.Equal("", Settings.Default.SmtpSecretPassword);
+                Assert.True(Ui.Run(() => Ui.Field<ToolStripMenuItem>(client.Form, "notifyIconMailMenuItem").Checked));
+            }
+        }
     }
 }
