@@ -35,13 +35,15 @@ namespace ncid.Net.Tests
                 Ui.Click(client.Form, "databaseExportMenuItem_Click", Ui.FileDialog(csv, 1));
                 Ui.Click(client.Form, "databaseExportMenuItem_Click", Ui.FileDialog(text, 2));
                 Ui.Click(client.Form, "databaseExportMenuItem_Click", Ui.FileDialog(xml, 3));
-                Ui.Click(client.Form, "databaseExportMenuItem_Click", Ui.FileDialog(Path.Combine(client.Folder, "pictures"), 4));
+                string pictures = Directory.CreateDirectory(Path.Combine(client.Folder, "pictures")).FullName;
+                Ui.Click(client.Form, "databaseExportMenuItem_Click", Ui.FileDialog(Path.Combine(pictures, "ncid"), 4));
 
                 Assert.Equal(new[] { "DateTime,CallerId,Line,InOut,Message,CallerName", "2026-12-14 09:30,5550100,1,I,Call back,Ann Lee", "2026-12-14 09:31,5550101,2,O,," },
                     File.ReadAllLines(csv, Encoding.Unicode));
                 Assert.Equal("2026-12-14 09:31\t5550101\t2\tO\t\t", File.ReadAllLines(text, Encoding.Unicode)[2]);
-                using (Image picture = Image.FromFile(Path.Combine(client.Folder, "0001AnnLee.png")))
+                using (Image picture = Image.FromFile(Path.Combine(pictures, "0001AnnLee.png")))
                     Assert.Equal(new Size(6, 6), picture.Size);
+                Assert.Equal(pictures, Settings.Default.LogDirectory);
 
                 Ui.Call(other.Form, "ImportXML", (object)new[] { xml });
                 Assert.Equal(client.Calls(), other.Calls());
@@ -77,6 +79,7 @@ namespace ncid.Net.Tests
                     client.Db.StoreReverse(new PhoneBookEntry("Big", "55501" + i.ToString("00"), new Bitmap(200, 200)));
                 for (int i = 0; i < 20; i++)
                     client.Db.StoreReversePicture("55501" + i.ToString("00"), (byte[])null);
+                Ui.Call(client.Form, "LoadReverse");
                 long size = new FileInfo(client.Database).Length;
                 string calls = client.Calls();
 
@@ -93,6 +96,8 @@ namespace ncid.Net.Tests
                 Ui.Click(client.Form, "databaseNewMenuItem_Click", Ui.MessageBox(DialogResult.OK));
                 Assert.Empty(client.Rows("select * from CALL"));
                 Assert.Empty(client.Rows("select * from REVERSE"));
+                client.Receive("CIDLOG: *DATE*12142026*TIME*0935*LINE*1*NMBR*5550100*MESG*NONE*NAME*NO NAME*");
+                Assert.Equal("2026-12-14 09:35 1|5550100|I||", client.Calls());
             }
         }
     }

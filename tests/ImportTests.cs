@@ -19,7 +19,7 @@ namespace ncid.Net.Tests
         /// A vCard 3.0 with two numbers and a photo.
         /// </summary>
         public static readonly string VCard = "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Lee;Ann;;;\r\nFN:Ann Lee\r\n" +
-            "TEL;TYPE=WORK:2035550100\r\nitem1.TEL;TYPE=HOME:2035550101\r\n" +
+            "TEL;TYPE=WORK:(203) 555-0100\r\nitem1.TEL;TYPE=HOME:2035550101\r\n" +
             "PHOTO;ENCODING=b;TYPE=PNG:" + Convert.ToBase64String(Photo).Insert(40, "\r\n ") + "\r\nEND:VCARD\r\n";
 
         static byte[] Png(int width, int height)
@@ -41,11 +41,15 @@ namespace ncid.Net.Tests
             return file;
         }
 
+        /// <summary>
+        /// Calls older than the stored ones are imported too.
+        /// </summary>
         [Fact]
         public void XmlFileBringsPhoneBookAndCalls()
         {
             using (Client client = new Client())
             {
+                client.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550199", "1", 'I', "", "");
                 string file = Write(client, "ncid.xml", "<?xml version=\"1.0\"?><ncid><phonebook>" +
                     "<entry number=\"5550101\" name=\"Bob\" picture=\"" + Convert.ToBase64String(Photo) + "\"/></phonebook><cidlog>" +
                     "<call datetime=\"2026-12-14T09:30:00\" line=\"1\" number=\"5550100\" inout=\"O\" message=\"Call back\" name=\"Ann\"/>" +
@@ -53,12 +57,15 @@ namespace ncid.Net.Tests
 
                 Ui.Click(client.Form, "databaseImportFileMenuItem_Click", Ui.FileDialog(file, 1));
 
-                Assert.Equal("2026-12-14 09:30 1|5550100|O|Call back|Ann\n2026-12-14 09:31 0|5550101|I||Bob", client.Calls());
+                Assert.Equal("2026-12-14 09:30 1|5550100|O|Call back|Ann\n2026-12-14 09:31 0|5550101|I||Bob\n2026-12-14 09:31 1|5550199|I||", client.Calls());
                 Assert.Equal("5550101 Bob", PhoneBook(client));
-                Assert.NotNull(Image.FromStream(new MemoryStream((byte[])client.Rows("select PICTURE from REVERSE")[0][0])));
+                Assert.Equal(Photo, (byte[])client.Rows("select PICTURE from REVERSE")[0][0]);
             }
         }
 
+        /// <summary>
+        /// The numbers are stored reduced, as received calls are, and name the next call.
+        /// </summary>
         [Fact]
         public void VCardBringsAnEntryForEachNumberWithThePhoto()
         {
@@ -71,6 +78,8 @@ namespace ncid.Net.Tests
                 Assert.Equal("2035550100 Lee, Ann,2035550101 Lee, Ann", PhoneBook(client));
                 foreach (object[] row in client.Rows("select PICTURE from REVERSE"))
                     Assert.Equal(Photo, (byte[])row[0]);
+                client.Receive("CIDLOG: *DATE*12142026*TIME*0930*LINE*1*NMBR*2035550100*MESG*NONE*NAME*NO NAME*");
+                Assert.Equal("2026-12-14 09:30 1|2035550100|I||Lee, Ann", client.Calls());
             }
         }
 
@@ -79,11 +88,11 @@ namespace ncid.Net.Tests
         {
             using (Client client = new Client())
             {
-                string file = Write(client, "reverse.csv", "# number,name\r\n5550100,Ann\r\n5550101, Bob \r\n555*,Office");
+                string file = Write(client, "reverse.csv", "# number,name\r\n5550100,Ann\r\n5550101, Bob \r\n555*,Office\r\n2035550192,Lee, Ann");
 
                 Ui.Click(client.Form, "databaseImportFileMenuItem_Click", Ui.FileDialog(file, 3));
 
-                Assert.Equal("555* Office,5550100 Ann,5550101 Bob", PhoneBook(client));
+                Assert.Equal("2035550192 Lee, Ann,555* Office,5550100 Ann,5550101 Bob", PhoneBook(client));
             }
         }
 
@@ -96,10 +105,11 @@ namespace ncid.Net.Tests
                 other.Db.StoreDB(new DateTime(2026, 12, 14, 9, 30, 0), "5550100", "2", 'I', "Hello", "Ann");
                 other.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550101", "3", 'O', "", "");
                 other.Db.StoreReverse("5550100", "Ann");
+                client.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550199", "1", 'I', "", "");
 
                 Ui.Click(client.Form, "databaseImportDatabaseMenuItem_Click", Ui.FileDialog(other.Database));
 
-                Assert.Equal("2026-12-14 09:30 2|5550100|I|Hello|Ann\n2026-12-14 09:31 3|5550101|O||", client.Calls());
+                Assert.Equal("2026-12-14 09:30 2|5550100|I|Hello|Ann\n2026-12-14 09:31 1|5550199|I||\n2026-12-14 09:31 3|5550101|O||", client.Calls());
                 Assert.Equal("5550100 Ann", PhoneBook(client));
                 client.Receive("CIDLOG: *DATE*12142026*TIME*0932*LINE*1*NMBR*5550100*MESG*NONE*NAME*NO NAME*");
                 Assert.EndsWith("1|5550100|I||Ann", client.Calls());

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -13,6 +14,11 @@ namespace ncid.Net.Tests
         static string ConnectionState(Client client)
         {
             return Ui.Run(() => Ui.Field<ToolStripStatusLabel>(client.Form, "sbConnectionState").Text);
+        }
+
+        static void Paint(Client client)
+        {
+            Ui.Run(() => Ui.Call(client.Form, "FormMain_Paint", client.Form, new PaintEventArgs(Graphics.FromImage(new Bitmap(1, 1)), Rectangle.Empty)));
         }
 
         [Fact]
@@ -26,10 +32,14 @@ namespace ncid.Net.Tests
                 Ui.Click(client.Form, "ncidConnectMenuItem_Click");
                 server.AcceptTcpClient().Close();
                 Assert.Equal("Connected to 127.0.0.1", ConnectionState(client));
+                // The server closing its side ends the reader; the paint handler's watchdog shows it.
+                Ui.Until(() => !Ui.Field<Thread>(client.Form, "ncidReaderThread").IsAlive);
+                Paint(client);
+                Assert.Equal("Disconnected", ConnectionState(client));
 
                 server.Stop();
                 Ui.Click(client.Form, "ncidConnectMenuItem_Click");
-                Ui.Run(() => Ui.Call(client.Form, "FormMain_Paint", client.Form, new PaintEventArgs(Graphics.FromImage(new Bitmap(1, 1)), Rectangle.Empty)));
+                Paint(client);
                 Assert.Equal("Disconnected", ConnectionState(client));
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -22,7 +23,25 @@ namespace ncid.Net.Tests
                 client.Receive("CIDLOG: *DATE*16122026*TIME*0930*LINE*1*NMBR*5550102*MESG*NONE*NAME*NO NAME*");
 
                 Assert.Equal("2026-12-14 09:30 1|5550100|I||\n2026-12-15 09:30 1|5550101|I||", client.Calls());
-                Assert.Contains("DATE format error CIDLOG: *DATE*16122026", client.Log);
+                Assert.Contains("DATE format error CIDLOG: *DATE*16122026*TIME*0930*LINE*1*NMBR*5550102*MESG*NONE*NAME*NO NAME*\r\n", client.Log);
+            }
+        }
+
+        /// <summary>
+        /// Handled lines add a line to the log; a CIDINFO line shows its line label in a balloon.
+        /// </summary>
+        [Fact]
+        public void EndAndCidInfoLinesAreHandled()
+        {
+            using (Client client = new Client())
+            {
+                client.Receive("END: *HTYPE*BYE*DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*");
+                Assert.Equal("\r\n", client.Log);
+
+                client.Receive("CIDINFO: *LINE*POTS*RING*2*TIME*09:30:00*");
+                Form balloon = Ui.Run(() => Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "BalloonWindow"));
+                Assert.Equal("Line POTS", Ui.Field<string>(balloon, "text"));
+                Assert.Equal("\r\n\r\n", client.Log);
             }
         }
 

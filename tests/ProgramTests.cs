@@ -81,6 +81,9 @@ namespace ncid.Net.Tests
                 "<connectionStrings><add name=\"ncidConnectionString\" connectionString=\"Data Source=" + database + "\" /></connectionStrings></configuration>"));
             File.WriteAllText(Path.Combine(folder, "cidcall.log"), "CIDLOG: *DATE*12132026*TIME*0930*LINE*1*NMBR*5550100*MESG*NONE*NAME*ANN*\r\n");
 
+            // A desktop with a system tray, as users have: the tray icon is painted on the UI thread.
+            Process tray = Process.Start(new ProcessStartInfo("icewm") { UseShellExecute = false, RedirectStandardError = true });
+            Thread.Sleep(2000);
             Process server = Start(Path.Combine(folder, "NcidServer.exe"), "3333 cidcall.log", folder);
             Process program = null;
             try
@@ -91,10 +94,12 @@ namespace ncid.Net.Tests
                 server.StandardInput.WriteLine("CID: *DATE*12142026*TIME*0930*LINE*1*NMBR*5550101*MESG*NONE*NAME*BOB*");
                 server.StandardInput.Flush();
                 Ui.Until(() => Calls(database) == 2, 30000);
+                Thread.Sleep(2000);
+                Assert.False(program.HasExited);
             }
             finally
             {
-                foreach (Process process in new[] { program, server })
+                foreach (Process process in new[] { program, server, tray })
                     if (process != null && !process.HasExited)
                         process.Kill();
             }

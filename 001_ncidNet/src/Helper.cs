@@ -214,9 +214,8 @@ namespace ncid.Net
                 // decrypt
                 ProtectedMemory.Unprotect(encoded, MemoryProtectionScope.SameLogon);
                 string ret = Encoding.ASCII.GetString(encoded);
-                // Trim removes trailing spaces, but the zero bytes added as padding are not
-                // whitespace and survive as NUL characters in the result.
-                return ret.Trim();
+                // The zero bytes added as padding go first; Trim then removes the spaces.
+                return ret.TrimEnd('\0').Trim();
                 }
             catch
                 {

@@ -312,12 +312,12 @@ namespace ncid.Net
             }
         }
 
-        public void StoreDB(DateTime dt, string number, string line, char inout, string message, string name)
+        public void StoreDB(DateTime dt, string number, string line, char inout, string message, string name, bool imported = false)
         {
-            // Calls at or before the cached last-call time are dropped before any database work,
-            // so old calls replayed on reconnect are not inserted again; duplicate-key errors from
-            // the insert below are also ignored.
-            if (dt <= LastCallTime) return;
+            // Calls from the server at or before the cached last-call time are dropped before any
+            // database work, so old calls replayed on reconnect are not inserted again. Imported
+            // calls are all stored; duplicate-key errors from the insert below are ignored.
+            if (!imported && dt <= LastCallTime) return;
             // The lengths of 32 and 64 cut the values down before the insert, so overlong input is
             // shortened instead of making the insert fail.
             if (number.Length > 32) number = number.Substring(0, 32);

@@ -304,15 +304,16 @@ namespace ncid.Net
 
         /// <summary>
         /// Ends the pending read and always sets readCompleted, even on error, so the reader thread
-        /// never waits forever. Errors of a read on a closed stream are swallowed.
+        /// never waits forever. A read of zero bytes, the end of the stream, sets readClose. Errors
+        /// of a read on a closed stream are swallowed.
         /// </summary>
         private void readCallBack(IAsyncResult result)
         {
             try
             {
-                if (ncidStream != null)
+                if (ncidStream != null && ncidStream.EndRead(result) == 0)
                 {
-                    ncidStream.EndRead(result);
+                    readClose = true;
                 }
             }
             catch (System.IO.IOException)
@@ -342,9 +343,8 @@ namespace ncid.Net
             {
                 IAsyncResult result = ncidStream.BeginRead(bytes, 0, 1, new AsyncCallback(readCallBack), ncidStream);
                 readCompleted.WaitOne();
-                // A read that returns zero bytes at end of stream still completes, so the previous
-                // byte would be processed again. Leaving the loop relies on readClose or on an
-                // exception.
+                // A read that returns zero bytes at end of stream sets readClose, which ends the
+                // loop.
                 while (result.IsCompleted)
                 {
                     Byte chr = bytes[0];
@@ -530,8 +530,7 @@ namespace ncid.Net
                 }
                 else
                 {
-                    strMessage += "\r\n"; // add cr
-                    AppendText("DATE format error " + line);
+                    AppendText("DATE format error " + line + "\r\n");
                     return;
                 }
                 String number = labelMatch.Groups["number"].ToString().Trim();
@@ -639,12 +638,11 @@ namespace ncid.Net
 
                     if (number.Length > 0)
                     {
-                        // The balloon shows the whole received line, not the parsed line group.
-                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.IncomingCall, ncid_Net.LINE + " " + line, ToolTipIcon.None);
+                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.IncomingCall, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
                     }
                     else
                     {
-                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.HANGUP, ncid_Net.LINE + " " + line, ToolTipIcon.None);
+                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.HANGUP, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
                     }
                 }
                 catch (Exception e)

@@ -514,7 +514,7 @@ namespace ncid.Net
 
             String ListDelimiter = culture.TextInfo.ListSeparator;
 
-            Regex parser = new Regex("(?'number'.*)" + ListDelimiter + "(?'name'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            Regex parser = new Regex("(?'number'.*?)" + ListDelimiter + "(?'name'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             try
             {
                 using (StreamReader stream = new StreamReader(ReverseFile))
@@ -688,7 +688,7 @@ namespace ncid.Net
                                                     break;
                                             }
                                         }
-                                        database.StoreDB(CallTime, Number, Line, InOut[0], Message, Name);
+                                        database.StoreDB(CallTime, Number, Line, InOut[0], Message, Name, true);
                                         RowCount++;
                                         progressBar.Value = RowCount;
                                         progressBar.Invalidate();
@@ -853,9 +853,9 @@ namespace ncid.Net
                     }
                     foreach (Thought.vCards.vCardPhone p in card.Phones)
                     {
-                        String FullNumber = p.FullNumber;
                         // set standard-area-code if anyone is available
                         PhoneNumber number = new PhoneNumber(p.FullNumber);
+                        String FullNumber = number.ToString();
                         if (!number.HasAreaCode)
                         {
                             FullNumber = PhoneNumber.AreaPrefix + PhoneNumber.AreaCode + number.ToString();
@@ -951,7 +951,7 @@ namespace ncid.Net
                                                                                 break;
                                                                             case "picture":
                                                                                 Byte[] bytes = new Byte[xmlreader.Value.Length];
-                                                                                xmlreader.ReadContentAsBase64(bytes, 0, bytes.Length);
+                                                                                Array.Resize(ref bytes, xmlreader.ReadContentAsBase64(bytes, 0, bytes.Length));
                                                                                 entry.PictureBytes = bytes;
                                                                                 break;
                                                                         }
@@ -1016,7 +1016,7 @@ namespace ncid.Net
                                                                             strName = reverseCache.Name;
                                                                         }
                                                                     }
-                                                                    database.StoreDB(dtTime, strNumber, strLine, cInOut, strMessage, strName);
+                                                                    database.StoreDB(dtTime, strNumber, strLine, cInOut, strMessage, strName, true);
                                                                 }
                                                                 break;
                                                             }

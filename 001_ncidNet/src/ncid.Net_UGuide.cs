@@ -67,7 +67,7 @@ namespace ncid.Net
         readonly static Regex endlogRegex = new Regex(@"^300\s+(?'message'.*)", RegexOptions.Compiled);
         readonly static Regex messageRegex = new Regex(@"^MSG(LOG)?:\s+(?'message'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         readonly static Regex commentRegex = new Regex(@"^LOG:\s+\#\s*(?'message'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-        readonly static Regex endofcallRegex = new Regex(@"^END(LOG):.*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        readonly static Regex endofcallRegex = new Regex(@"^END(LOG)?:.*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         /// <summary>
         /// Day-month-year layout: DATE is followed by DDMMYYYY. The fields may come in any order
         /// and may repeat; a group that never matches yields an empty string.
@@ -80,10 +80,9 @@ namespace ncid.Net
         /// </summary>
         readonly static Regex cidLogRegexMDY = new Regex(@"^(?'type'(CID|OUT|HUP|BLK))(?'log'LOG)?:\s*\*((DATE\*(?'month'\d{2})(?'day'\d{2})(?'year'\d{4})\*)|(TIME\*(?'hour'\d{2})(?'minute'\d{2})\*)|(LINE\*(?'line'[^\*]*)\*)|(NMBR\*(?'number'[^\*]*)\*)|(MESG\*(?'message'[^\*]*)\*)|(NAME\*(?'name'[^\*]*)\*))*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         /// <summary>
-        /// The line and number groups each take exactly one character after their markers, and the
-        /// number must begin with '-'.
+        /// The line and number groups each take the run of characters up to the next '*'.
         /// </summary>
-        readonly static Regex cidInfoRegex = new Regex(@"^CIDINFO:\s*\*LINE\*(?'line'[^\*])\*RING\*(?'number'[-][^\*])\*.*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        readonly static Regex cidInfoRegex = new Regex(@"^CIDINFO:\s*\*LINE\*(?'line'[^\*]*)\*RING\*(?'number'[^\*]*)\*.*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         String dbFilename = "ncid.sdf";
         /// <summary>
         /// Held for every access to the SQL Server Compact file from the menu handlers, the imports
@@ -118,8 +117,8 @@ namespace ncid.Net
         enumConnectState connectState;
         NcidDatabase database = null;
         /// <summary>
-        /// Set by CloseNcidConnection and read by the reader thread after each one-byte read
-        /// completes, so the thread can leave its loop.
+        /// Set by CloseNcidConnection, or by readCallBack at the end of the stream, and read by the
+        /// reader thread after each one-byte read completes, so the thread can leave its loop.
         /// </summary>
         bool readClose = false;
         /// <summary>
@@ -436,6 +435,7 @@ namespace ncid.Net
             Settings.Default.Save();
         }
 
+        delegate void SetConnectStateDelegate(enumConnectState cs, String message);
         /// <summary>
         /// Updates both the status bar and the tray icon for the given state. Unlisted states, such
         /// as init and shutdown, only record connectState. The message argument is used only by
@@ -443,6 +443,11 @@ namespace ncid.Net
         /// </summary>
         void SetConnectState(enumConnectState cs, String message = null)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new SetConnectStateDelegate(SetConnectState), cs, message);
+                return;
+            }
             connectState = cs;
             if (message == null)
             {
@@ -756,9 +761,7 @@ namespace ncid.Net
             if (DialogResult.OK == saveFileDialog.ShowDialog(this))
             {
                 String FileName = saveFileDialog.FileName;
-                // InitialDirectory is stored, not the chosen file's folder, so the saved directory
-                // only changes when the dialog itself updates that property.
-                Settings.Default.LogDirectory = saveFileDialog.InitialDirectory;
+                Settings.Default.LogDirectory = Path.GetDirectoryName(FileName);
                 Settings.Default.Save();
 
                 // OpenFile uses the name the user chose; the DefaultExt only applies when the name
@@ -837,6 +840,7 @@ namespace ncid.Net
                         }
                         database = new NcidDatabase(BuildConnectionString());
                         CreateDB();
+                        LoadReverse();
                     }
                     finally
                     {
@@ -888,7 +892,7 @@ namespace ncid.Net
                 using (WaitCursor.Show())
                 {
                     String FileName = saveFileDialog.FileName;
-                    Settings.Default.LogDirectory = saveFileDialog.InitialDirectory;
+                    Settings.Default.LogDirectory = Path.GetDirectoryName(FileName);
                     Settings.Default.Save();
 
                     StreamWriter stout = null;
@@ -1078,7 +1082,7 @@ namespace ncid.Net
                                         {
                                             ImageCounter++;
                                             // Write Picture
-                                            String filename = saveFileDialog.InitialDirectory;
+                                            String filename = Path.GetDirectoryName(FileName);
                                             String imagename = ImageCounter.ToString("0000");
                                             foreach (Char c in name)
                                             {
@@ -1343,7 +1347,8 @@ namespace ncid.Net
                         ImportCSV(openFileDialog.FileNames);
                         break;
                 }
-                Settings.Default.LogDirectory = openFileDialog.InitialDirectory;
+                LoadReverse();
+                Settings.Default.LogDirectory = Path.GetDirectoryName(openFileDialog.FileName);
                 Settings.Default.Save();
             }
         }
