@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ncid.Net.ncidDatasetTableAdapters;
 using Xunit;
@@ -59,30 +58,9 @@ namespace ncid.Net.Tests
             });
         }
 
-        /// <summary>
-        /// The Delete key on a grid's selected rows. The navigators' Delete buttons remove rows
-        /// with Rows.Remove, which under Mono leaves a bound grid's data rows in place.
-        /// </summary>
-        static void PressDelete(DataGridView grid)
+        static void ClickFilter(FormData data)
         {
-            Ui.Run(() => typeof(DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Delete }));
-        }
-
-        /// <summary>
-        /// A handler that stores into the phone book and then refills its grid. Mono's
-        /// DataGridView cannot refill that grid, which keeps a row for new entries: ResetBindings
-        /// throws ArgumentOutOfRangeException. The database work is done before.
-        /// </summary>
-        static void RefillingPhoneBook(Action handler)
-        {
-            try
-            {
-                handler();
-            }
-            catch (Exception e)
-            {
-                Assert.True(e.GetBaseException() is ArgumentOutOfRangeException, e.ToString());
-            }
+            Ui.Run(() => Ui.Field<ToolStripButton>(data, "callNavigatorFilterItem").PerformClick());
         }
 
         [Fact]
@@ -104,14 +82,15 @@ namespace ncid.Net.Tests
                 Ui.Run(() => Ui.Field<ToolStripButton>(data, "btnFilterOut").Checked = true);
                 Ui.Click(data, "btnFilter_Click");
                 Select(data, 1);
-                Ui.Call(data, "SetFilter", true);
+                ClickFilter(data);
                 Assert.Equal("11:00 O,09:00 I", Ui.Run(() => string.Join(",", Grid(data, "callDataGrid").Rows.Cast<DataGridViewRow>()
                     .Select(r => ((DateTime)r.Cells[0].Value).ToString("HH:mm") + " " + r.Cells["INOUT"].Value))));
 
-                Ui.Call(data, "SetFilter", false);
+                ClickFilter(data);
+                Assert.Equal(4, Ui.Run(() => Grid(data, "callDataGrid").Rows.Count));
                 Ui.Run(() => Ui.Field<ToolStripComboBox>(data, "reverseNavigatorFilterSelection").SelectedIndex = 1);
                 Select(data, 0);
-                Ui.Call(data, "SetFilter", true);
+                ClickFilter(data);
                 Assert.Equal("5550102,5550101", Column(data, "callDataGrid", "nUMBERDataGridViewTextBoxColumn"));
             }
         }
@@ -127,7 +106,7 @@ namespace ncid.Net.Tests
                 FormData data = Open(client);
 
                 Select(data, 0, 2);
-                PressDelete(Grid(data, "callDataGrid"));
+                Ui.Click(data, "callNavigatorDeleteItem_Click");
                 Assert.Equal(3, client.Rows("select * from CALL").Count);
                 Ui.Click(data, "cellNavigatorSaveItem_Click");
 
@@ -135,6 +114,9 @@ namespace ncid.Net.Tests
             }
         }
 
+        /// <summary>
+        /// The phone book's entries have no picture; its grid paints them.
+        /// </summary>
         [Fact]
         public void PhoneBookChangesAreWrittenOnSave()
         {
@@ -146,17 +128,16 @@ namespace ncid.Net.Tests
                 BindingSource phoneBook = Ui.Field<BindingSource>(data, "reverseDataSource");
                 DataGridView grid = Grid(data, "reverseDataGrid");
                 Ui.Run(() => Ui.Field<TabControl>(data, "tabControlDB").SelectedIndex = 1);
+                Ui.Run(() => grid.DrawToBitmap(new Bitmap(grid.Width, grid.Height), new Rectangle(Point.Empty, grid.Size)));
 
                 Ui.Run(() =>
                 {
-                    DataRowView typed = phoneBook.Cast<DataRowView>().Single(r => r.IsNew);
-                    typed["NUMBER"] = "5550102";
-                    typed["NAME"] = "Cid";
+                    ((DataView)phoneBook.List).Table.Rows.Add("5550102", "Cid");
                     ((DataRowView)phoneBook[0])["NAME"] = "Anna";
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().First(r => "Bob".Equals(r.Cells[1].Value)).Selected = true;
                 });
-                PressDelete(grid);
+                Ui.Click(data, "reverseNavigatorDeleteItem_Click");
                 Ui.Click(data, "reverseNavigatorSaveItem_Click");
 
                 Assert.Equal("5550100 Anna,5550102 Cid", string.Join(",", client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1])));
@@ -175,31 +156,32 @@ namespace ncid.Net.Tests
                 DataGridView calls = Grid(data, "callDataGrid");
 
                 Ui.Run(() => calls.CurrentCell = calls.Rows[1].Cells[5]);
-                RefillingPhoneBook(() => Ui.Click(data, "callNavigatorCopyItem_Click"));
+                Ui.Click(data, "callNavigatorCopyItem_Click");
                 Ui.Run(() => calls.CurrentCell = calls.Rows[0].Cells[5]);
-                RefillingPhoneBook(() => Ui.Click(data, "callNavigatorCopyItem_Click", f =>
+                Ui.Click(data, "callNavigatorCopyItem_Click", f =>
                 {
                     if (f.Text != ncid_Net.InputCallerNameTitle)
                         return false;
                     f.Controls["textBox"].Text = "Ann";
                     ((Button)f.AcceptButton).PerformClick();
                     return true;
-                }));
+                });
                 Assert.Equal("5550100 Ann,5550101 Bob", string.Join(",", client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1])));
 
                 Ui.Run(() => calls.CurrentCell = calls.Rows[2].Cells[5]);
                 Ui.Click(data, "editMenuItem_Click");
-                RefillingPhoneBook(() => Ui.Run(() =>
+                Ui.Run(() =>
                 {
                     calls.EditingControl.Text = "Anna";
                     calls.EndEdit();
-                }));
+                });
 
                 Assert.Equal("2026-12-14 09:00 1|5550100|I||Anna\n" +
                              "2026-12-14 10:00 1|5550101|I||Bob\n" +
                              "2026-12-14 11:00 1|5550100|I||Anna", client.Calls());
                 Assert.Equal("Anna", client.Rows("select NAME from REVERSE where NUMBER = '5550100'")[0][0]);
                 Assert.Equal("Anna,Bob,Anna", Column(data, "callDataGrid", "nAMEDataGridViewTextBoxColumn"));
+                Assert.Equal("Anna,Bob", Column(data, "reverseDataGrid", "nAMEDataGridViewTextBoxColumn1"));
             }
         }
 
@@ -212,8 +194,8 @@ namespace ncid.Net.Tests
                 File.WriteAllText(card, ImportTests.VCard);
                 FormData data = Open(client);
 
-                RefillingPhoneBook(() => Ui.Call(data, "reverseDataGrid_DragDrop", data,
-                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { card }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
+                Ui.Call(data, "reverseDataGrid_DragDrop", data,
+                    new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { card }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 
                 Assert.Equal(new[] { "2035550100 Lee, Ann", "2035550101 Lee, Ann" },
                     client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1]));

@@ -42,6 +42,9 @@ namespace ncid.Net.Tests
                 Form balloon = Ui.Run(() => Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "BalloonWindow"));
                 Assert.Equal("Line POTS", Ui.Field<string>(balloon, "text"));
                 Assert.Equal("\r\n\r\n", client.Log);
+                // Hiding the tray icon takes its balloon away; Mono's finalizer would otherwise do
+                // it once the message loop has gone.
+                Ui.Run(() => Ui.Field<NotifyIcon>(client.Form, "notifyIcon").Visible = false);
             }
         }
 

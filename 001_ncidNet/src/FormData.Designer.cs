@@ -516,6 +516,8 @@ namespace ncid.Net
             this.reverseDataGrid.TabIndex = 4;
             this.reverseDataGrid.CellContextMenuStripNeeded += new System.Windows.Forms.DataGridViewCellContextMenuStripNeededEventHandler(this.reverseDataGrid_CellContextMenuStripNeeded);
             this.reverseDataGrid.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.reverseDataGrid_CellEndEdit);
+            this.reverseDataGrid.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.reverseDataGrid_CellFormatting);
+            this.reverseDataGrid.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.reverseDataGrid_CellMouseClick);
             this.reverseDataGrid.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.reverseDataGrid_CellValidating);
             this.reverseDataGrid.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.reverseDataGrid_ColumnHeaderMouseClick);
             this.reverseDataGrid.RowsAdded += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(this.reverseDataGrid_RowsAdded);

@@ -31,6 +31,11 @@ namespace ncid.Net
         /// this field is the state that counts.
         /// </summary>
         bool filterState;
+        /// <summary>
+        /// Set once FormData_Load has restored the stored bounds. Mono raises Move and Resize while
+        /// the window is visible before Load has run.
+        /// </summary>
+        bool boundsRestored;
 
         enum gridSelector
         {
@@ -245,6 +250,7 @@ namespace ncid.Net
 
             this.Size = Settings.Default.DataWindowSize;
             this.Location = Settings.Default.DataWindowLocation;
+            boundsRestored = true;
             // Lays out both tabs once for the restored size. Otherwise the tab Resize handlers run
             // only when a tab changes size.
             callTab_Resize(sender, e);
@@ -270,7 +276,7 @@ namespace ncid.Net
         {
             // Skips the Move and Resize events raised before the window is shown, so the restored
             // values are not overwritten with designer sizes.
-            if (!this.Visible)
+            if (!this.Visible || !boundsRestored)
                 return;
 
             // do not save values when minimized
@@ -312,7 +318,7 @@ namespace ncid.Net
             this.callTableAdapter.Fill(this.ncidDataSet.CALL);
 
             this.reverseTableAdapter.Connection = new SqlCeConnection(this.connectString);
-            this.reverseTableAdapter.Fill(this.ncidDataSet.REVERSE);
+            this.ReloadGrid(gridSelector.reverse);
         }
 
         #region GetCurrentRow
@@ -365,16 +371,18 @@ namespace ncid.Net
             foreach (DataGridViewRow item in this.callDataGrid.SelectedRows)
             {
                 // SelectedRows returns a new collection on each access, so removing rows inside
-                // the loop does not disturb the enumeration. Removing a bound row marks its
-                // DataRow deleted, and the database changes only on Save.
-                this.callDataGrid.Rows.Remove(item);
+                // the loop does not disturb the enumeration. Removing the bound item marks its
+                // DataRow deleted (Mono's Rows.Remove only unlinks the grid row), and the database
+                // changes only on Save.
+                this.callDataSource.Remove(item.DataBoundItem);
             }
             this.callDataGrid.ClearSelection();
         }
 
         private void callNavigatorFilterItem_Click(object sender, EventArgs e)
         {
-            SetFilter(!this.callNavigatorFilterItem.Checked);
+            // CheckOnClick has already flipped Checked; filterState is the state that counts.
+            SetFilter(!this.filterState);
             this.callNavigatorFilterItem.Invalidate();
         }
 
@@ -496,7 +504,7 @@ namespace ncid.Net
                 // The href from inverse.xml is a format string. {0} receives the number and {1}
                 // the CountyCode value. The number is also put on the clipboard.
                 string linkString = String.Format(InverseWeb[childItem.Text], call, ncid.Net.PhoneNumbers.PhoneNumber.CountyCode);
-                System.Diagnostics.Process.Start(linkString);
+                Helper.OpenUrl(linkString);
             }
         }
 
@@ -553,7 +561,7 @@ namespace ncid.Net
             // selected rows points to all selected cells
             foreach (DataGridViewRow item in this.reverseDataGrid.SelectedRows)
             {
-                this.reverseDataGrid.Rows.Remove(item);
+                this.reverseDataSource.Remove(item.DataBoundItem);
             }
             this.reverseDataGrid.ClearSelection();
         }
@@ -757,6 +765,11 @@ namespace ncid.Net
             {
                 #endregion
 
+                // Mono opens an editor on a click on the current cell even with
+                // EditProgrammatically; it must not outlive the rows it edits.
+                this.callDataGrid.EndEdit();
+                this.reverseDataGrid.EndEdit();
+
                 if (grid == gridSelector.all || grid == gridSelector.call)
                 {
                     if (this.callDataGrid.FirstDisplayedCell != null)
@@ -812,12 +825,16 @@ namespace ncid.Net
                     }
                     Point cell = this.reverseDataGrid.CurrentCellAddress;
 
-                    // The phone book is always reloaded in full. No filter applies to it.
+                    // The phone book is always reloaded in full. No filter applies to it. Mono's
+                    // CurrencyManager moves its position before the grid has the new rows, so the
+                    // new-entry row is off meanwhile.
+                    this.reverseDataGrid.AllowUserToAddRows = false;
                     this.ncidDataSet.REVERSE.Clear();
                     this.reverseTableAdapter.ClearBeforeFill = true;
                     this.reverseTableAdapter.Fill(this.ncidDataSet.REVERSE);
                     this.reverseDataSource.RaiseListChangedEvents = true;
                     this.reverseDataSource.ResetBindings(false);
+                    this.reverseDataGrid.AllowUserToAddRows = true;
                     this.reverseDataGrid.Invalidate();
                 }
 
@@ -875,7 +892,8 @@ namespace ncid.Net
                     this.database.UpdateCalls(callerNumber, name);
                 }
 
-                this.ReloadGrid(gridSelector.all);
+                // Runs once the grid has finished this cell change; Mono is still inside it here.
+                this.BeginInvoke((MethodInvoker)delegate { this.ReloadGrid(gridSelector.all); });
             }
         }
 
@@ -1009,6 +1027,29 @@ namespace ncid.Net
             }
         }
 
+        private void reverseDataGrid_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            // Mono never raises CellContextMenuStripNeeded, so a right click asks the handler for
+            // the picture menu there.
+            if (e.Button != MouseButtons.Right || Type.GetType("Mono.Runtime") == null)
+                return;
+            DataGridViewCellContextMenuStripNeededEventArgs menu = new DataGridViewCellContextMenuStripNeededEventArgs(e.ColumnIndex, e.RowIndex);
+            reverseDataGrid_CellContextMenuStripNeeded(sender, menu);
+            if (menu.ContextMenuStrip != null)
+                menu.ContextMenuStrip.Show(Cursor.Position);
+        }
+
+        private void reverseDataGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            // A row without picture shows the style's NullValue image, as Windows does by itself.
+            // Mono's image cell would hand DBNull to ImageConverter, and its NullValue is no image.
+            if (e.ColumnIndex == columnReversePic && e.Value == DBNull.Value)
+            {
+                e.Value = e.CellStyle.NullValue as Image;
+                e.FormattingApplied = true;
+            }
+        }
+
         private void reverseDataGrid_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             if (e.ColumnIndex != columnReverseName)
@@ -1036,7 +1077,8 @@ namespace ncid.Net
                     this.callDataSource.ResumeBinding();
                     this.database.UpdateCalls(number, name);
                     this.database.StoreReverse(number, name);
-                    this.ReloadGrid(gridSelector.all);
+                    // Runs once the grid has finished this cell change; Mono is still inside it.
+                    this.BeginInvoke((MethodInvoker)delegate { this.ReloadGrid(gridSelector.all); });
                 }
             }
             catch

@@ -47,6 +47,20 @@ namespace ncid.Net
 
 
 
+        /// <summary>
+        /// Opens a URL in the browser. Mono 6.8's Process.Start cannot shell-open a URL (it fails
+        /// before starting xdg-open), so under Unix xdg-open is started with it.
+        /// </summary>
+        public static void OpenUrl(string url)
+            {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", url);
+            else
+                Process.Start(url);
+            }
+
+
+
         public static void LogException(UnhandledExceptionEventArgs ex)
             {
             // The cast throws if ExceptionObject is not an Exception.

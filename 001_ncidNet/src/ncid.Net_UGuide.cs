@@ -1481,7 +1481,7 @@ namespace ncid.Net
 
         private void infoDonateMenuItem_Click(System.Object sender, System.EventArgs e)
         {
-            Process.Start("https://donate.example/ncid");
+            Helper.OpenUrl("https://donate.example/ncid");
         }
 
         private void optionsUpdateMenuItem_Click(System.Object sender, System.EventArgs e)
@@ -1491,7 +1491,7 @@ namespace ncid.Net
 
         private void sbUpdates_Click(System.Object sender, System.EventArgs e)
         {
-            Process.Start(ncid_Net.UrlProject);
+            Helper.OpenUrl(ncid_Net.UrlProject);
         }
 
         private void notifyIcon_DoubleClick(object sender, EventArgs e)
