@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ncid.Net.Tests
@@ -43,6 +45,25 @@ namespace ncid.Net.Tests
                 Assert.Contains("I [1] 5550100 Ann Lee", client.Log);
                 Assert.Contains("End of call log", client.Log);
                 Assert.Contains("!!! Server restarted", client.Log);
+            }
+        }
+
+        /// <summary>
+        /// Main_Resize recreates the window's handle when ShowInTaskbar changes; a line that the
+        /// consumer thread handles meanwhile is still stored and shown.
+        /// </summary>
+        [Fact]
+        public void LineHandledWhileTheWindowHasNoHandleIsShown()
+        {
+            using (Client client = new Client())
+            {
+                MethodInfo parse = typeof(FormMain).GetMethod("ParseNcidLine", BindingFlags.NonPublic | BindingFlags.Instance);
+                Ui.Call(client.Form, "DestroyHandle");
+
+                Task.Run(() => parse.Invoke(client.Form, new object[] { "CIDLOG: *DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*MESG*NONE*NAME*Ann*" })).Wait();
+
+                Assert.Equal("2026-12-14 09:30 1|5550100|I||Ann", client.Calls());
+                Assert.Contains("5550100 Ann", client.Log);
             }
         }
     }

@@ -17,7 +17,7 @@ namespace ncid.Net
             // at the start, so the newest message appears first, and it stays selected.
             if (tbox.InvokeRequired)
             {
-                tbox.Invoke(new AppendDel(AppendText), new Object[] { text });
+                formsContext.Send(delegate { AppendText(text); }, null);
             }
             else
             {

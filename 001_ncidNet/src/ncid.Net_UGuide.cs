@@ -126,11 +126,18 @@ namespace ncid.Net
         /// CloseNcidConnection also sets it to wake the reader so it can see readClose.
         /// </summary>
         readonly EventWaitHandle readCompleted = new EventWaitHandle(false, EventResetMode.AutoReset);
+        /// <summary>
+        /// The context of the thread that creates the form. SetConnectState and AppendText marshal
+        /// through it: the form's own Invoke throws while Main_Resize recreates the window's handle
+        /// (ShowInTaskbar), which under Mono ended the consumer thread.
+        /// </summary>
+        readonly SynchronizationContext formsContext;
 
         public FormMain()
         {
             ncid_Net.Culture = culture;
             InitializeComponent();
+            formsContext = SynchronizationContext.Current;
 
             // Runs once after an install that brought a fresh settings file. The flag is cleared
             // and saved, so later starts skip the upgrade; any failure leaves the current settings
@@ -435,7 +442,6 @@ namespace ncid.Net
             Settings.Default.Save();
         }
 
-        delegate void SetConnectStateDelegate(enumConnectState cs, String message);
         /// <summary>
         /// Updates both the status bar and the tray icon for the given state. Unlisted states, such
         /// as init and shutdown, only record connectState. The message argument is used only by
@@ -445,7 +451,7 @@ namespace ncid.Net
         {
             if (this.InvokeRequired)
             {
-                this.Invoke(new SetConnectStateDelegate(SetConnectState), cs, message);
+                formsContext.Send(delegate { SetConnectState(cs, message); }, null);
                 return;
             }
             connectState = cs;
