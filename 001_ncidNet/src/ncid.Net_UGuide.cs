@@ -535,7 +535,7 @@ namespace ncid.Net
             catch { }
             statusBar.Invalidate();
             // Yields briefly after the status-bar invalidate; callers on the network threads reach
-            // here through Invoke.
+            // here through formsContext.
             Thread.Sleep(1);
         }
 
