@@ -31,7 +31,6 @@ namespace ncid.Net
             }
         }
 
-        delegate void AppendDel(String text);
         /// <summary>
         /// ref matters only for the Designer-field pattern; the method changes the item's
         /// properties, not the reference. Keys.None leaves any existing shortcut in place.
