@@ -117,6 +117,10 @@ namespace ncid.Net.Tests
         /// <summary>
         /// The phone book's entries have no picture; its grid paints them.
         /// </summary>
+        /// <summary>
+        /// A row with a picture is shown 96 high, one without 22, after the window opens and after
+        /// the save has refilled the phone book.
+        /// </summary>
         [Fact]
         public void PhoneBookChangesAreWrittenOnSave()
         {
@@ -124,11 +128,14 @@ namespace ncid.Net.Tests
             {
                 client.Db.StoreReverse("5550100", "Ann");
                 client.Db.StoreReverse("5550101", "Bob");
+                client.Db.StoreReversePicture("5550100", new Bitmap(72, 96));
                 FormData data = Open(client);
                 BindingSource phoneBook = Ui.Field<BindingSource>(data, "reverseDataSource");
                 DataGridView grid = Grid(data, "reverseDataGrid");
+                Func<string> heights = () => Ui.Run(() => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Height)));
                 Ui.Run(() => Ui.Field<TabControl>(data, "tabControlDB").SelectedIndex = 1);
                 Ui.Run(() => grid.DrawToBitmap(new Bitmap(grid.Width, grid.Height), new Rectangle(Point.Empty, grid.Size)));
+                Assert.Equal("96,22", heights());
 
                 Ui.Run(() =>
                 {
@@ -141,6 +148,7 @@ namespace ncid.Net.Tests
                 Ui.Click(data, "reverseNavigatorSaveItem_Click");
 
                 Assert.Equal("5550100 Anna,5550102 Cid", string.Join(",", client.Rows("select NUMBER, NAME from REVERSE order by NUMBER").Select(r => r[0] + " " + r[1])));
+                Assert.Equal("96,22", heights());
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,7 +30,8 @@ namespace ncid.Net.Tests
         }
 
         /// <summary>
-        /// Handled lines add a line to the log; a CIDINFO line shows its line label in a balloon.
+        /// Handled lines add a line to the log; a CIDINFO line, handled on the consumer thread,
+        /// shows its line label in a balloon that belongs to the form's thread.
         /// </summary>
         [Fact]
         public void EndAndCidInfoLinesAreHandled()
@@ -38,9 +41,12 @@ namespace ncid.Net.Tests
                 client.Receive("END: *HTYPE*BYE*DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*");
                 Assert.Equal("\r\n", client.Log);
 
-                client.Receive("CIDINFO: *LINE*POTS*RING*2*TIME*09:30:00*");
-                Form balloon = Ui.Run(() => Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "BalloonWindow"));
+                MethodInfo parse = typeof(FormMain).GetMethod("ParseNcidLine", BindingFlags.NonPublic | BindingFlags.Instance);
+                Task.Run(() => parse.Invoke(client.Form, new object[] { "CIDINFO: *LINE*POTS*RING*2*TIME*09:30:00*" })).Wait();
+                Form balloon = null;
+                Ui.Until(() => (balloon = Ui.Run(() => Application.OpenForms.Cast<Form>().SingleOrDefault(f => f.GetType().Name == "BalloonWindow"))) != null);
                 Assert.Equal("Line POTS", Ui.Field<string>(balloon, "text"));
+                Assert.False(Ui.Run(() => balloon.InvokeRequired));
                 Assert.Equal("\r\n\r\n", client.Log);
                 // Hiding the tray icon takes its balloon away; Mono's finalizer would otherwise do
                 // it once the message loop has gone.

@@ -521,6 +521,7 @@ namespace ncid.Net
             this.reverseDataGrid.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.reverseDataGrid_CellValidating);
             this.reverseDataGrid.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.reverseDataGrid_ColumnHeaderMouseClick);
             this.reverseDataGrid.RowsAdded += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(this.reverseDataGrid_RowsAdded);
+            this.reverseDataGrid.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.reverseDataGrid_DataBindingComplete);
             this.reverseDataGrid.RowValidating += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.reverseDataGrid_RowValidating);
             this.reverseDataGrid.RegionChanged += new System.EventHandler(this.reverseDataGrid_RegionChanged);
             this.reverseDataGrid.DragDrop += new System.Windows.Forms.DragEventHandler(this.reverseDataGrid_DragDrop);
@@ -557,13 +558,16 @@ namespace ncid.Net
             // 
             this.reverseDataSource.DataMember = "REVERSE";
             this.reverseDataSource.DataSource = this.ncidDataSet;
+            this.reverseDataSource.ListChanged += new System.ComponentModel.ListChangedEventHandler(this.reverseDataSource_ListChanged);
             // 
             // reverseNavigator
             // 
             this.reverseNavigator.AddNewItem = this.reverseNavigatorAddNewItem;
+            this.reverseNavigator.AutoSize = false;
             this.reverseNavigator.BindingSource = this.reverseDataSource;
             this.reverseNavigator.CountItem = this.reverseNavigatorCountItem;
             this.reverseNavigator.DeleteItem = null;
+            this.reverseNavigator.Dock = System.Windows.Forms.DockStyle.None;
             this.reverseNavigator.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
             this.reverseNavigator.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.reverseNavigatorMoveFirstItem,

@@ -827,14 +827,15 @@ namespace ncid.Net
 
                     // The phone book is always reloaded in full. No filter applies to it. Mono's
                     // CurrencyManager moves its position before the grid has the new rows, so the
-                    // new-entry row is off meanwhile.
+                    // new-entry row is off meanwhile. Under Mono it stays off: its DataGridView
+                    // throws once a number typed there is left, and then closes every window.
                     this.reverseDataGrid.AllowUserToAddRows = false;
                     this.ncidDataSet.REVERSE.Clear();
                     this.reverseTableAdapter.ClearBeforeFill = true;
                     this.reverseTableAdapter.Fill(this.ncidDataSet.REVERSE);
                     this.reverseDataSource.RaiseListChangedEvents = true;
                     this.reverseDataSource.ResetBindings(false);
-                    this.reverseDataGrid.AllowUserToAddRows = true;
+                    this.reverseDataGrid.AllowUserToAddRows = Type.GetType("Mono.Runtime") == null;
                     this.reverseDataGrid.Invalidate();
                 }
 
@@ -996,7 +997,7 @@ namespace ncid.Net
             int rows = e.RowIndex;
             // Excludes the new-row placeholder. Pictures are stored by number, so rows without a
             // number get no picture menu.
-            if (rows >= 0 && rows < (this.reverseDataGrid.Rows.Count - 1))
+            if (rows >= 0 && !this.reverseDataGrid.Rows[rows].IsNewRow)
             {
                 if (e.ColumnIndex == columnReversePic)
                 {
@@ -1151,6 +1152,20 @@ namespace ncid.Net
                     row.Height = 22;
                 }
             }
+        }
+
+        private void reverseDataGrid_DataBindingComplete(object sender, EventArgs e)
+        {
+            // Mono raises no RowsAdded for the rows that come from the binding.
+            reverseDataGrid_RowsAdded(sender, new DataGridViewRowsAddedEventArgs(0, this.reverseDataGrid.Rows.Count));
+        }
+
+        private void reverseDataSource_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            // Mono's grid rebuilds its rows on a reset (a refill, a sort, a save) without
+            // DataBindingComplete; it has done so before this handler runs.
+            if (e.ListChangedType == ListChangedType.Reset)
+                reverseDataGrid_DataBindingComplete(sender, e);
         }
 
         #endregion

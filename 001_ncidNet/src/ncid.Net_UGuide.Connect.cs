@@ -636,14 +636,19 @@ namespace ncid.Net
                     String ncidLine = labelMatch.Groups["line"].ToString();
                     String number = labelMatch.Groups["number"].ToString();
 
-                    if (number.Length > 0)
+                    // The balloon is a window: it runs on the form's thread, since Mono's is never
+                    // painted on the consumer thread, which has no message loop.
+                    formsContext.Post(delegate
                     {
-                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.IncomingCall, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
-                    }
-                    else
-                    {
-                        notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.HANGUP, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
-                    }
+                        if (number.Length > 0)
+                        {
+                            notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.IncomingCall, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
+                        }
+                        else
+                        {
+                            notifyIcon.ShowBalloonTip(balloonTime, ncid_Net.HANGUP, ncid_Net.LINE + " " + ncidLine, ToolTipIcon.None);
+                        }
+                    }, null);
                 }
                 catch (Exception e)
                 {

@@ -823,7 +823,15 @@ namespace ncid.Net
 
         private void displayShowMenuItem_Click(System.Object sender, System.EventArgs e)
         {
+            // Mono counts a window that Main_Resize recreated while minimized (ShowInTaskbar) as
+            // shown and normal, so Show would leave it unmapped; hiding it first lets Show map it.
+            // No Resize follows that restore, so the taskbar entry comes back here.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                Hide();
+            }
             Show();
+            ShowInTaskbar = true;
             WindowState = FormWindowState.Normal;
             SetTopLevel(true);
             Invalidate();
@@ -1502,8 +1510,14 @@ namespace ncid.Net
 
         private void notifyIcon_DoubleClick(object sender, EventArgs e)
         {
+            // Under Mono as in displayShowMenuItem_Click.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                Hide();
+            }
             WindowState = FormWindowState.Normal;
             Show();
+            ShowInTaskbar = true;
             SetTopLevel(true);
             Invalidate();
         }
