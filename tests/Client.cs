@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ncid.Net.PhoneNumbers;
 
@@ -67,11 +69,21 @@ namespace ncid.Net.Tests
         }
 
         /// <summary>
-        /// A line as the server sends it, handled as the consumer thread handles it.
+        /// A line as the server sends it, handled on the form's thread.
         /// </summary>
         public void Receive(string line)
         {
             Ui.Call(Form, "ParseNcidLine", line);
+        }
+
+        /// <summary>
+        /// A line as the server sends it, handled on a thread of its own, as the consumer thread
+        /// handles it.
+        /// </summary>
+        public void ReceiveOnConsumerThread(string line)
+        {
+            MethodInfo parse = typeof(FormMain).GetMethod("ParseNcidLine", BindingFlags.NonPublic | BindingFlags.Instance);
+            Task.Run(() => parse.Invoke(Form, new object[] { line })).Wait();
         }
 
         public List<object[]> Rows(string sql)

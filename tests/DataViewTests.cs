@@ -115,9 +115,6 @@ namespace ncid.Net.Tests
         }
 
         /// <summary>
-        /// The phone book's entries have no picture; its grid paints them.
-        /// </summary>
-        /// <summary>
         /// A row with a picture is shown 96 high, one without 22, after the window opens and after
         /// the save has refilled the phone book.
         /// </summary>

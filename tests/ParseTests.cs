@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -41,8 +39,7 @@ namespace ncid.Net.Tests
                 client.Receive("END: *HTYPE*BYE*DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*");
                 Assert.Equal("\r\n", client.Log);
 
-                MethodInfo parse = typeof(FormMain).GetMethod("ParseNcidLine", BindingFlags.NonPublic | BindingFlags.Instance);
-                Task.Run(() => parse.Invoke(client.Form, new object[] { "CIDINFO: *LINE*POTS*RING*2*TIME*09:30:00*" })).Wait();
+                client.ReceiveOnConsumerThread("CIDINFO: *LINE*POTS*RING*2*TIME*09:30:00*");
                 Form balloon = null;
                 Ui.Until(() => (balloon = Ui.Run(() => Application.OpenForms.Cast<Form>().SingleOrDefault(f => f.GetType().Name == "BalloonWindow"))) != null);
                 Assert.Equal("Line POTS", Ui.Field<string>(balloon, "text"));

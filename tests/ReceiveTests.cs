@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ncid.Net.Tests
@@ -57,10 +55,9 @@ namespace ncid.Net.Tests
         {
             using (Client client = new Client())
             {
-                MethodInfo parse = typeof(FormMain).GetMethod("ParseNcidLine", BindingFlags.NonPublic | BindingFlags.Instance);
                 Ui.Call(client.Form, "DestroyHandle");
 
-                Task.Run(() => parse.Invoke(client.Form, new object[] { "CIDLOG: *DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*MESG*NONE*NAME*Ann*" })).Wait();
+                client.ReceiveOnConsumerThread("CIDLOG: *DATE*12142026*TIME*0930*LINE*1*NMBR*5550100*MESG*NONE*NAME*Ann*");
 
                 Assert.Equal("2026-12-14 09:30 1|5550100|I||Ann", client.Calls());
                 Assert.Contains("5550100 Ann", client.Log);
