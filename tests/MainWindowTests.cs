@@ -30,8 +30,9 @@ namespace ncid.Net.Tests
                 Settings.Default.Port = ((IPEndPoint)server.LocalEndpoint).Port;
 
                 Ui.Click(client.Form, "ncidConnectMenuItem_Click");
-                server.AcceptTcpClient().Close();
+                TcpClient peer = server.AcceptTcpClient();
                 Assert.Equal("Connected to 127.0.0.1", ConnectionState(client));
+                peer.Close();
                 // The server closing its side ends the reader; the paint handler's watchdog shows it.
                 Ui.Until(() => !Ui.Field<Thread>(client.Form, "ncidReaderThread").IsAlive);
                 Paint(client);
