@@ -105,6 +105,9 @@ namespace ncid.Net.Tests
                 other.Db.StoreDB(new DateTime(2026, 12, 14, 9, 30, 0), "5550100", "2", 'I', "Hello", "Ann");
                 other.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550101", "3", 'O', "", "");
                 other.Db.StoreReverse("5550100", "Ann");
+                // Tables with a column that the program does not know are read all the same.
+                Client.Query(other.Database, "ALTER TABLE CALL ADD COLUMN NOTE nvarchar(64)");
+                Client.Query(other.Database, "ALTER TABLE REVERSE ADD COLUMN NOTE nvarchar(64)");
                 client.Db.StoreDB(new DateTime(2026, 12, 14, 9, 31, 0), "5550199", "1", 'I', "", "");
 
                 Ui.Click(client.Form, "databaseImportDatabaseMenuItem_Click", Ui.FileDialog(other.Database));

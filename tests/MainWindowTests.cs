@@ -38,10 +38,11 @@ namespace ncid.Net.Tests
                 Paint(client);
                 Assert.Equal("Disconnected", ConnectionState(client));
 
+                // A failed connect shows at once, with no paint, and leaves no client behind.
                 server.Stop();
                 Ui.Click(client.Form, "ncidConnectMenuItem_Click");
-                Paint(client);
                 Assert.Equal("Disconnected", ConnectionState(client));
+                Assert.Null(Ui.Field<TcpClient>(client.Form, "ncidClient"));
             }
         }
 
@@ -113,6 +114,15 @@ namespace ncid.Net.Tests
                     Ui.Field<TextBox>(mail, "txtMailTo").Text = "ann@example.org";
                     Ui.Field<Button>(mail, "btnOK").PerformClick();
                 }));
+                Assert.Equal("", Settings.Default.SmtpSecretPassword);
+                // A new password is stored protected by the user's key, not the session's, and
+                // reads back; an empty box then keeps it.
+                Ui.Click(client.Form, "optionsEMail_Click", Ui.Form<FormMail>(mail =>
+                {
+                    Ui.Field<TextBox>(mail, "txtPassword").Text = "secret";
+                    Ui.Field<Button>(mail, "btnOK").PerformClick();
+                }));
+                Ui.Click(client.Form, "optionsEMail_Click", Ui.Form<FormMail>(mail => Ui.Field<Button>(mail, "btnOK").PerformClick()));
 
                 Settings.Default.Reload();
                 Assert.True(Settings.Default.SmtpSendCall);
@@ -120,7 +130,7 @@ namespace ncid.Net.Tests
                 Assert.Equal("ann", Settings.Default.SmtpUser);
                 Assert.Equal("ncid@example.org", Settings.Default.SmtpMailFrom);
                 Assert.Equal("ann@example.org", Settings.Default.SmtpMailTo);
-                Assert.Equal("", Settings.Default.SmtpSecretPassword);
+                Assert.Equal("secret", Helper.Decrypt(Settings.Default.SmtpSecretPassword));
                 Assert.True(Ui.Run(() => Ui.Field<ToolStripMenuItem>(client.Form, "notifyIconMailMenuItem").Checked));
             }
         }

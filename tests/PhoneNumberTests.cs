@@ -34,11 +34,20 @@ namespace ncid.Net.Tests
                 Assert.Equal(new[] { "011", "1", "1", "203", "" },
                     new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountyCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
                 Assert.Equal("5550100", new PhoneNumber("+1 (203) 555-0100").ToString());
+
+                // Without the user's location key and the outside access value, the same rules.
+                Registry.CurrentUser.DeleteSubKeyTree(telephony);
+                location.DeleteValue("OutsideAccess");
+                Client.Dialling("9", "0", "9", "9", "9");
+                PhoneNumber.InitFromRegistry();
+
+                Assert.Equal(new[] { "011", "1", "1", "203", "" },
+                    new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountyCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
             }
             finally
             {
                 Registry.LocalMachine.DeleteSubKeyTree(telephony);
-                Registry.CurrentUser.DeleteSubKeyTree(telephony);
+                Registry.CurrentUser.DeleteSubKeyTree(telephony, false);
             }
         }
 

@@ -465,11 +465,11 @@ namespace ncid.Net
             string callerNumber = GetCallNumber();
             this.callDataSource.ResumeBinding();
 
-            // Works on the database directly, not on the dataset, and then reloads the call grid
+            // Works on the database directly, not on the dataset, and then reloads both grids
             // from it.
             this.database.DeleteReverse(callerNumber);
             this.database.UpdateCalls(callerNumber, String.Empty);
-            this.ReloadGrid(gridSelector.call);
+            this.ReloadGrid(gridSelector.all);
         }
 
         private void editMenuItem_Click(object sender, EventArgs e)
@@ -545,9 +545,11 @@ namespace ncid.Net
                 // opens there.
                 openPictureFileDialog.InitialDirectory = Path.GetDirectoryName(openPictureFileDialog.FileName);
                 if (Picture.Width > 72 || Picture.Height > 96)
-                    Picture = Helper.ResizeImage(Picture, new Size(72, 96));
+                    using (Image original = Picture)
+                        Picture = Helper.ResizeImage(original, new Size(72, 96));
                 string callNumber = GetReverseNumber();
                 this.database.StoreReversePicture(callNumber, Picture);
+                Picture.Dispose();
             }
             catch (SqlCeException ex)
             {
@@ -1227,10 +1229,9 @@ namespace ncid.Net
                         else
                         {
                             var request = WebRequest.Create(file);
-                            HttpWebResponse urlResponse = (HttpWebResponse)request.GetResponse();
-                            Stream stream = urlResponse.GetResponseStream();
-                            StreamReader sr = new StreamReader(stream);
-                            oNewcard = new Thought.vCards.vCard(sr);
+                            using (HttpWebResponse urlResponse = (HttpWebResponse)request.GetResponse())
+                            using (StreamReader sr = new StreamReader(urlResponse.GetResponseStream()))
+                                oNewcard = new Thought.vCards.vCard(sr);
                         }
 
                         // vCard_FullName is a format string with {0} Title, {1} GivenName and {2}

@@ -130,11 +130,11 @@ namespace ncid.Net
 
         private void FormSettings_FormClosing(object sender, FormClosingEventArgs e)
             {
-            // Sounds are stopped before the engine is disposed so that no stop callback calls into
-            // a form that is closing.
+            // The static reference is cleared before the sounds are stopped, so that no stop
+            // callback calls into a form that is closing.
+            formSettings = null;
             irrKlangEngine.StopAllSounds();
             irrKlangEngine.Dispose();
-            formSettings = null;
             }
 
 
@@ -198,6 +198,7 @@ namespace ncid.Net
                 {
                 ringPhoneSound = m.FileName;
                 }
+            m.Dispose();
             }
 
         private void btnSoundReset_Click(object sender, EventArgs e)
@@ -644,8 +645,9 @@ namespace ncid.Net
         /// </summary>
         public virtual void OnSoundStopped(ISound sound, StopEventCause reason, object userData)
             {
-            if (FormSettings.formSettings != null)
-                FormSettings.formSettings.OnSoundStopped();
+            FormSettings form = FormSettings.formSettings;
+            if (form != null)
+                form.OnSoundStopped();
             // sound has stopped playing. 
             }
         }

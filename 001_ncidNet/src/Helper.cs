@@ -170,11 +170,11 @@ namespace ncid.Net
 
         public static string Encrypt(string password)
             {
-            // the protected buffer is padded to a multiple of 16 bytes,
-            // encoded length is 16 * ceil(len/16)
+            // the secret is padded to a multiple of 16 bytes before it is protected,
+            // the prefix holds ceil(len/16)
 
             // convert to array 
-            byte[] secret = Encoding.ASCII.GetBytes(password);
+            byte[] secret = Encoding.UTF8.GetBytes(password);
             int len = secret.Length;
             int lenPad16 = len;
 
@@ -187,14 +187,13 @@ namespace ncid.Net
             for (int i = len; i < lenPad16; i++)
                 encoded[i] = 0;
 
-            // copy secret, encode in place
+            // copy secret
             for (int i = 0; i < len; i++)
                 encoded[i] = secret[i];
 
-            // Protect requires the buffer length to be a multiple of 16. Only the same logon
-            // session can unprotect the result, so the stored string is useless in another
-            // session.
-            ProtectedMemory.Protect(encoded, MemoryProtectionScope.SameLogon);
+            // The user's key protects the buffer, so the stored string can be read back in any
+            // later session of the same user.
+            encoded = ProtectedData.Protect(encoded, null, DataProtectionScope.CurrentUser);
 
             // create return string
             string ret = (lenPad16 / 16).ToString("d") + "x";
@@ -220,14 +219,14 @@ namespace ncid.Net
                 // find yet the delimiter stop char x
                 int offset = secret.IndexOf('x') + 1;
 
-                // convert from hex to value
-                byte[] encoded = new byte[lenbase];
-                for (int i = 0; i < lenbase; i++)
+                // convert from hex to value, all the protected bytes after the delimiter
+                byte[] encoded = new byte[(secret.Length - offset) / 2];
+                for (int i = 0; i < encoded.Length; i++)
                     encoded[i] = (byte)Byte.Parse(secret.Substring(offset + (i * 2), 2), NumberStyles.AllowHexSpecifier);
 
                 // decrypt
-                ProtectedMemory.Unprotect(encoded, MemoryProtectionScope.SameLogon);
-                string ret = Encoding.ASCII.GetString(encoded);
+                encoded = ProtectedData.Unprotect(encoded, null, DataProtectionScope.CurrentUser);
+                string ret = Encoding.UTF8.GetString(encoded);
                 // The zero bytes added as padding go first; Trim then removes the spaces.
                 return ret.TrimEnd('\0').Trim();
                 }

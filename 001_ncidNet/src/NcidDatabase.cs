@@ -157,6 +157,10 @@ namespace ncid.Net
 		        }
 	        }
 	        catch (SqlCeException ) {}
+	        finally
+	        {
+		        conn.Close();
+	        }
             return dt;
         }
 

@@ -139,6 +139,10 @@ namespace ncid.Net
                         {
                             Helper.LogException(e);
                         }
+                        finally
+                        {
+                            tcpClient.Close();
+                        }
                     }
                 }
             }
@@ -162,12 +166,13 @@ namespace ncid.Net
             }
             else
             {
+                bool lockTaken = false;
                 try
                 {
                     CloseNcidConnection();
-                    // The finally releases this monitor even on the return paths above Enter, for
-                    // example when CloseNcidConnection throws.
-                    Monitor.Enter(ncidConnectMonitor);
+                    // The finally releases this monitor on the return paths below, and only when it
+                    // was taken: CloseNcidConnection may throw before.
+                    Monitor.Enter(ncidConnectMonitor, ref lockTaken);
                     using (WaitCursor.Show())
                     {
                         Trace.WriteLineIf(NcidMessagesSwitch.TraceInfo, "Enter OpenNcidConnection.");
@@ -227,12 +232,16 @@ namespace ncid.Net
                         catch (Exception ex)
                         {
                             Helper.LogException(ex);
+                            ncidClient.Close();
+                            ncidClient = null;
+                            SetConnectState(enumConnectState.ncidDisconnected);
                         }
                     }
                 }
                 finally
                 {
-                    Monitor.Exit(ncidConnectMonitor);
+                    if (lockTaken)
+                        Monitor.Exit(ncidConnectMonitor);
                     Trace.WriteLineIf(NcidMessagesSwitch.TraceInfo, "Leave OpenNcidConnection. State = " + connectState.ToString());
                 }
             }
@@ -279,7 +288,7 @@ namespace ncid.Net
                             ncidStream = null;
                         }
 
-                        if (ncidClient != null && ncidClient.Connected)
+                        if (ncidClient != null)
                         {
                             ncidClient.Close();
                             ncidClient = null;

@@ -139,7 +139,8 @@ namespace ncid.Net
         /// <summary>
         /// Detects old schemas and updates them in place after a .bak copy. It returns false only
         /// when an ALTER fails and the transaction was rolled back. Refusing the update prompt
-        /// calls Application.Exit, which does not stop this method by itself.
+        /// calls Application.Exit and returns true with the file left as it is, as does a file that
+        /// cannot be opened.
         /// </summary>
         private Boolean UpdateDB()
         {
@@ -149,6 +150,7 @@ namespace ncid.Net
             SqlCeConnection dbConnection = null;
             SqlCeEngine engine = null;
             using (WaitCursor.Show())
+            try
             {
                 // check for old database version and his content (to update if wrong)
                 // find old database version without line and inout column at call and no or more column the reverse
@@ -170,6 +172,7 @@ namespace ncid.Net
                             if (DialogResult.No == MessageBox.Show(ncid_Net.UpdateDBInfo, "ncid.Net", MessageBoxButtons.YesNo))
                             {
                                 Application.Exit();
+                                return true;
                             }
                             bVersionBackup = true;
                             String bakFile;
@@ -181,6 +184,10 @@ namespace ncid.Net
                             Thread.Sleep(1000);
                             engine = null;
                             dbConnection.Open();
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
 
@@ -221,6 +228,7 @@ namespace ncid.Net
                     Helper.LogException(ex);
                     MessageBox.Show(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     Application.Exit();
+                    return true;
                 }
                 catch (Exception ex)
                 {
@@ -260,13 +268,14 @@ namespace ncid.Net
                 }
                 catch (SqlCeException E)
                 {
-                    String strMessage = E.Message;
+                    Helper.LogException(E);
                 }
                 if (bUpdatePhoneBook || bUpdateReverse)
                 {
                     if (!bVersionBackup && DialogResult.No == MessageBox.Show(ncid_Net.UpdateDBInfo, "ncid.Net", MessageBoxButtons.YesNo))
                     {
                         Application.Exit();
+                        return true;
                     }
 
                     // make backup
@@ -288,7 +297,7 @@ namespace ncid.Net
                         {
                             // do NOT change order!
                             // drop pkCall 
-                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE CALL DROP CONSTRAINT pkCall", dbConnection))
+                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE CALL DROP CONSTRAINT pkCall", dbConnection, sqlTransaction))
                             {
                                 try
                                 {
@@ -305,7 +314,7 @@ namespace ncid.Net
                             // change and add fields
                             foreach (String sql in ModifyCmd)
                             {
-                                using (SqlCeCommand sqlModify = new SqlCeCommand(sql, dbConnection))
+                                using (SqlCeCommand sqlModify = new SqlCeCommand(sql, dbConnection, sqlTransaction))
                                 {
                                     try
                                     {
@@ -321,7 +330,7 @@ namespace ncid.Net
                                 }
                             }
                             // add pkCall with 3 field as primary key
-                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE CALL ADD CONSTRAINT pkCall PRIMARY KEY (CALLTIME, NUMBER, LINE)", dbConnection))
+                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE CALL ADD CONSTRAINT pkCall PRIMARY KEY (CALLTIME, NUMBER, LINE)", dbConnection, sqlTransaction))
                             {
                                 try
                                 {
@@ -340,11 +349,11 @@ namespace ncid.Net
                         if (bUpdateReverse)
                         {
                             // change and add fields
-                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE REVERSE ADD COLUMN PICTURE image NULL", dbConnection))
+                            using (SqlCeCommand sqlModify = new SqlCeCommand(@"ALTER TABLE REVERSE ADD COLUMN PICTURE image NULL", dbConnection, sqlTransaction))
                             {
                                 try
                                 {
-                                    Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL     = " + ModifyCmd);
+                                    Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL     = " + @"ALTER TABLE REVERSE ADD COLUMN PICTURE image NULL");
                                     sqlModify.ExecuteNonQuery();
                                 }
                                 catch (SqlCeException E)
@@ -358,6 +367,11 @@ namespace ncid.Net
                         sqlTransaction.Commit();
                     }
                 }
+            }
+            finally
+            {
+                if (dbConnection != null)
+                    dbConnection.Close();
             }
             return true;
         }

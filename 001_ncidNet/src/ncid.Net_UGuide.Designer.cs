@@ -582,13 +582,13 @@ namespace ncid.Net
                             SqlCeDataReader reader = select.ExecuteReader(CommandBehavior.SequentialAccess);
                             using (WaitCursor.Show())
                             {
-                                Int32[] Cols = new Int32[6];
-                                Int32[] ColType = new Int32[6];
+                                Int32[] Cols = new Int32[] { -1, -1, -1, -1, -1, -1 };
+                                Int32[] ColType = new Int32[reader.FieldCount];
 
                                 int FieldCount = reader.FieldCount;
-                                for (Int32 n = 0; n < 6; n++)
+                                for (Int32 n = 0; n < FieldCount; n++)
                                 {
-                                    ColType[n] = Cols[n] = -1;
+                                    ColType[n] = -1;
                                 }
 
                                 for (int i = 0; i < FieldCount; i++)
@@ -698,6 +698,7 @@ namespace ncid.Net
                                         Helper.LogException(SqlE);
                                     }
                                 }
+                                reader.Close();
                             }
                         }
                     }
@@ -732,13 +733,13 @@ namespace ncid.Net
                         SqlCeDataReader reader = select.ExecuteReader(CommandBehavior.SequentialAccess);
                         using (WaitCursor.Show())
                         {
-                            Int32[] Cols = new Int32[3];
-                            Int32[] ColType = new Int32[3];
+                            Int32[] Cols = new Int32[] { -1, -1, -1 };
+                            Int32[] ColType = new Int32[reader.FieldCount];
 
                             int FieldCount = reader.FieldCount;
                             for (Int32 n = 0; n < FieldCount; n++)
                             {
-                                ColType[n] = Cols[n] = -1;
+                                ColType[n] = -1;
                             }
 
                             for (int i = 0; i < reader.FieldCount; i++)
@@ -803,6 +804,9 @@ namespace ncid.Net
                                 progressBar.Value = RowCount;
                                 progressBar.Invalidate();
                             }
+                            reader.Close();
+                            select.Dispose();
+                            SqlInsert.Dispose();
                         }
                     }
                     catch (SqlCeException SqlE)

@@ -291,16 +291,15 @@ namespace ncid.Net
                 DateTime StamDate = Settings.Default.UpdateCheckedDate;
                 DateTime NowDate = DateTime.Now;
 
-                // The check date is stamped before the interval test, so a failed download still
-                // counts as a check. The stamp is saved only when a newer version is found.
-                Settings.Default.UpdateCheckedDate = NowDate; // write now date (do not check for every start)
-
                 TimeSpan Span = NowDate - StamDate;
 
                 // Example: with an interval of 7, a last check 8 days ago fetches the file, and a
                 // check 6 days ago does not.
                 if (force || (Span.TotalDays > Settings.Default.UpdateCheckInterval))
                 {
+                    // The check date is stamped before the download, so a failed download still
+                    // counts as a check. The stamp is saved only when a newer version is found.
+                    Settings.Default.UpdateCheckedDate = NowDate; // write now date (do not check for every start)
                     String SourceForgeUrl = "https://updates.example/ncid/version.xml";
                     XmlDocument document = new XmlDocument();
 
@@ -414,6 +413,7 @@ namespace ncid.Net
                 }
                 else
                 {
+                    registryKey.Close();
                     registryKey = Registry.CurrentUser.OpenSubKey(rkApp, true);
                     registryKey.DeleteValue(AppName, false);
                     registryKey.Close();
@@ -1110,8 +1110,10 @@ namespace ncid.Net
                                             try
                                             {
                                                 MemoryStream MemoryStream = new MemoryStream(Image);
-                                                System.Drawing.Image returnValue = System.Drawing.Image.FromStream(MemoryStream);
-                                                returnValue.Save(imagename, System.Drawing.Imaging.ImageFormat.Png);
+                                                using (System.Drawing.Image returnValue = System.Drawing.Image.FromStream(MemoryStream))
+                                                {
+                                                    returnValue.Save(imagename, System.Drawing.Imaging.ImageFormat.Png);
+                                                }
                                             }
                                             catch { }
                                         }
@@ -1248,7 +1250,7 @@ namespace ncid.Net
                 {
                     // Blocks the UI thread until the external program has written the temporary
                     // XML, which is then imported like a user-chosen file.
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, tempxml + " " + args);
+                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, '"' + tempxml + "\" " + args);
                     process.WaitForExit();
                     String[] args1 = new String[1];
                     args1[0] = tempxml;

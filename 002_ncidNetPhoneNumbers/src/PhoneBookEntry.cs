@@ -108,13 +108,9 @@ namespace ncid.Net.PhoneNumbers
       {
          get
          {
-            // Image.FromStream generally needs its stream kept open for the image's lifetime, and
-            // this stream is disposed on return.
-            using (MemoryStream ms = new MemoryStream())
-            {
-               ms.Write(picture, 0, picture.Length);
-               return Image.FromStream(ms);
-            }
+            // Image.FromStream needs its stream kept open for the image's lifetime, so the stream
+            // over the bytes is left to the image.
+            return Image.FromStream(new MemoryStream(picture));
          }
          set
          {
@@ -142,6 +138,7 @@ namespace ncid.Net.PhoneNumbers
                bigImage.Save(ms, ImageFormat.Png);
                picture = ms.ToArray();
             }
+            bigImage.Dispose();
          }
       }
 

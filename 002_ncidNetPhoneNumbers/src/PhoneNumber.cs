@@ -116,8 +116,9 @@ namespace ncid.Net.PhoneNumbers
       private static string trunc(string str)
       {
          // Registry strings can carry trailing null characters; only those at the end are
-         // stripped, so "12\0\0" becomes "12", and an all-null string becomes empty.
-         int len = str.Length;
+         // stripped, so "12\0\0" becomes "12", and an all-null string or a missing value becomes
+         // empty.
+         int len = str == null ? 0 : str.Length;
          while (len > 0 && str[len - 1] == '\0') len--;
          if (len > 0)
             return str.Substring(0, len);
@@ -130,8 +131,9 @@ namespace ncid.Net.PhoneNumbers
       /***********************************/
       public static void InitFromRegistry()
       {
-         // Any missing key or value throws inside this block and is swallowed, so the settings
-         // keep whatever was assigned before the failure and the trace below still runs.
+         // A missing per-user key, prefix or area code reads as empty. Any other missing key or
+         // value throws inside this block and is swallowed, so the settings keep whatever was
+         // assigned before the failure and the trace below still runs.
          try
          {
             RegistryKey k1, k2, k3, k4, k5;
@@ -198,13 +200,13 @@ namespace ncid.Net.PhoneNumbers
             /*************************************/
             RegistryKey h1 = Registry.CurrentUser.OpenSubKey(
                    "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Telephony");
-            RegistryKey h2 = h1.OpenSubKey("Locations");
+            RegistryKey h2 = h1?.OpenSubKey("Locations");
             // The per-user Locations key is opened with the same "LocationN" name as the
             // machine-wide one.
-            RegistryKey h3 = h2.OpenSubKey(l);
-            // A missing CallingCard value yields -1, so only a positive card number switches to
-            // the card's access numbers.
-            int callingcard = (int)h3.GetValue("CallingCard", -1);
+            RegistryKey h3 = h2?.OpenSubKey(l);
+            // A missing per-user key or CallingCard value yields -1, so only a positive card
+            // number switches to the card's access numbers.
+            int callingcard = (int)(h3?.GetValue("CallingCard", -1) ?? -1);
             if (callingcard > 0)
             {
                RegistryKey h4 = h1.OpenSubKey("Cards");
@@ -213,6 +215,7 @@ namespace ncid.Net.PhoneNumbers
                areaPrefix = (string)h5.GetValue("LDAccessNumber");
                intlPrefix = (string)h5.GetValue("InternationalAccessNumber");
                h5.Close();
+               h4.Close();
             }
             else
             {
@@ -258,8 +261,8 @@ namespace ncid.Net.PhoneNumbers
             /**********************************/
             /* close all the registry keys    */
             /**********************************/
-            h3.Close(); h2.Close(); h1.Close();
-            // These closes are skipped if anything above throws, and h4 is never closed.
+            h3?.Close(); h2?.Close(); h1?.Close();
+            // These closes are skipped if anything above throws.
             k3.Close(); k2.Close(); k1.Close();
          }
          catch { }

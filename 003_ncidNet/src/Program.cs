@@ -147,7 +147,8 @@ namespace ncid.Net
                                         // are shrunk to fit.
                                         if (picture.Width <= 72 && picture.Height <= 96)
                                             break;
-                                        picture = ResizeImage(picture, new Size(72, 96));
+                                        using (Image original = picture)
+                                            picture = ResizeImage(original, new Size(72, 96));
                                         break;
                                     }
                                 }
@@ -177,6 +178,9 @@ namespace ncid.Net
                         PrintEntry(wr, item.OtherTelephoneNumber, item.FullName, picture);
 
                         PrintEntry(wr, item.PrimaryTelephoneNumber, item.FullName, picture);
+
+                        if (picture != null)
+                            picture.Dispose();
 
                         cnt++;
 
@@ -208,8 +212,9 @@ namespace ncid.Net
 
         static void Main(string[] args)
         {
-            // An argument starting with '-' or '/' is a request for help, not a file name.
-            if (args.Length == 0 || args[0][0] == '-' || args[0][0] == '/')
+            // An empty argument, or one starting with '-' or '/', is a request for help, not a file
+            // name.
+            if (args.Length == 0 || args[0].Length == 0 || args[0][0] == '-' || args[0][0] == '/')
             {
                 Help();
                 return;

@@ -128,7 +128,7 @@ namespace System.Data.SqlServerCe
 
     public class SqlCeTransaction
     {
-        readonly SqliteTransaction transaction;
+        internal readonly SqliteTransaction transaction;
 
         internal SqlCeTransaction(SqliteTransaction transaction)
         {
@@ -203,12 +203,19 @@ namespace System.Data.SqlServerCe
 
         readonly String commandText;
         readonly SqlCeConnection connection;
+        readonly SqlCeTransaction transaction;
 
         public SqlCeCommand(String commandText, SqlCeConnection connection)
         {
             this.commandText = commandText;
             this.connection = connection;
             Parameters = new SqlCeParameterCollection();
+        }
+
+        public SqlCeCommand(String commandText, SqlCeConnection connection, SqlCeTransaction transaction)
+            : this(commandText, connection)
+        {
+            this.transaction = transaction;
         }
 
         public SqlCeParameterCollection Parameters { get; private set; }
@@ -231,7 +238,7 @@ namespace System.Data.SqlServerCe
 
         SqliteCommand Create()
         {
-            SqliteCommand command = new SqliteCommand(Translate(commandText), connection.Sqlite);
+            SqliteCommand command = new SqliteCommand(Translate(commandText), connection.Sqlite, transaction == null ? null : transaction.transaction);
             foreach (SqlCeParameter parameter in Parameters)
             {
                 String name = parameter.ParameterName.StartsWith("@") ? parameter.ParameterName : "@" + parameter.ParameterName;
