@@ -214,9 +214,7 @@ namespace ncid.Net
                 }
             try
                 {
-                // collect the first byte : char 0 to 9 => number of 16 chars 0 to 144
-                int lenbase = 16 * Int32.Parse(secret.Substring(0, 1));
-                // find yet the delimiter stop char x
+                // the block count before the delimiter is not needed: find the delimiter stop char x
                 int offset = secret.IndexOf('x') + 1;
 
                 // convert from hex to value, all the protected bytes after the delimiter

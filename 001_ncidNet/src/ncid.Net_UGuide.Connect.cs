@@ -123,7 +123,6 @@ namespace ncid.Net
                             tcpClient.Connect(gateway.Address, ncidPort);
                             if (tcpClient.Connected)
                             {
-                                tcpClient.Close();
                                 String gatewayaddress = gateway.Address.ToString();
                                 return gatewayaddress;
                             }
