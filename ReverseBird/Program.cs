@@ -254,7 +254,7 @@ namespace ncid.Net
                 if (nrOptions.Length > 0)
                     PhoneNumber.IntlPrefix = nrOptions[0];
                 if (nrOptions.Length > 1)
-                    PhoneNumber.CountyCode = nrOptions[1];
+                    PhoneNumber.CountryCode = nrOptions[1];
                 if (nrOptions.Length > 2)
                     PhoneNumber.AreaPrefix = nrOptions[2];
                 if (nrOptions.Length > 3)
@@ -267,7 +267,7 @@ namespace ncid.Net
             Console.WriteLine("Thunderbird " + mabFile + " " + xmlFile + " " + opt);
             Console.WriteLine("------------------------------------------");
             Console.WriteLine("Prefixes " + PhoneNumber.IntlPrefix + ", " + PhoneNumber.AreaPrefix + ", " + PhoneNumber.LocalPrefix);
-            Console.WriteLine("Codes    " + PhoneNumber.CountyCode + ", " + PhoneNumber.AreaCode);
+            Console.WriteLine("Codes    " + PhoneNumber.CountryCode + ", " + PhoneNumber.AreaCode);
 
             XmlTextWriter wr = null;
             int cnt = 0;

@@ -39,9 +39,9 @@ namespace ncid.Net.PhoneNumbers
       private static string SameAreaRule = string.Empty;
       private static string areaCode = string.Empty;
       /// <summary>
-      /// Holds the dialling country code read from the telephony location, not a county.
+      /// The dialling country code read from the telephony location.
       /// </summary>
-      private static int countyCode = 0;
+      private static int countryCode = 0;
       private static string localPrefix = string.Empty;
       private static string areaPrefix = string.Empty;
       private static string intlPrefix = string.Empty;
@@ -62,15 +62,15 @@ namespace ncid.Net.PhoneNumbers
       /// The setter uses int.Parse, so a non-numeric or empty value throws FormatException and
       /// leaves the old code in place.
       /// </summary>
-      public static string CountyCode
+      public static string CountryCode
       {
          get
          {
-            return countyCode.ToString();
+            return countryCode.ToString();
          }
          set
          {
-            countyCode = int.Parse(value);
+            countryCode = int.Parse(value);
          }
       }
 
@@ -151,7 +151,7 @@ namespace ncid.Net.PhoneNumbers
             k3 = k2.OpenSubKey(l);
             areaCode = (string)k3.GetValue("AreaCode");
             // Country is a number that selects the subkey under "Country List" below.
-            countyCode = (int)k3.GetValue("Country");
+            countryCode = (int)k3.GetValue("Country");
 
             /**********************************/
             /* get country info 32 or 64 bit  */
@@ -163,7 +163,7 @@ namespace ncid.Net.PhoneNumbers
                k4 = k1.OpenSubKey("Country List");
                if (null != k4)
                {
-                  k5 = k4.OpenSubKey(countyCode.ToString());
+                  k5 = k4.OpenSubKey(countryCode.ToString());
                   InternationalRule = (string)k5.GetValue("InternationalRule");
                   LongDistanceRule = (string)k5.GetValue("LongDistanceRule");
                   SameAreaRule = (string)k5.GetValue("SameAreaRule");
@@ -186,7 +186,7 @@ namespace ncid.Net.PhoneNumbers
                // values and nothing is closed here.
                if (null != k4)
                {
-                  k5 = k4.OpenSubKey(countyCode.ToString());
+                  k5 = k4.OpenSubKey(countryCode.ToString());
                   InternationalRule = (string)k5.GetValue("InternationalRule");
                   LongDistanceRule = (string)k5.GetValue("LongDistanceRule");
                   SameAreaRule = (string)k5.GetValue("SameAreaRule");
@@ -275,7 +275,7 @@ namespace ncid.Net.PhoneNumbers
          System.Diagnostics.Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose,
             "   AreaCode           = " + areaCode);
          System.Diagnostics.Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose,
-            "   Country            = " + countyCode.ToString());
+            "   Country            = " + countryCode.ToString());
          System.Diagnostics.Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose,
             "   SameAreaRule       = " + SameAreaRule);
          System.Diagnostics.Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose,
@@ -370,7 +370,7 @@ namespace ncid.Net.PhoneNumbers
             /* then convert to areaprefix  */
             /* if not areaprefix        */
             /****************************/
-            IntPref = intlPrefix + countyCode.ToString();
+            IntPref = intlPrefix + countryCode.ToString();
             // With intlPrefix "011", country 1 and areaPrefix "1", "0114165551234" becomes
             // "14165551234". The strictly greater length check means a number equal to the prefix
             // alone is left unchanged.

@@ -502,8 +502,8 @@ namespace ncid.Net
 
                 Clipboard.SetText(call);
                 // The href from inverse.xml is a format string. {0} receives the number and {1}
-                // the CountyCode value. The number is also put on the clipboard.
-                string linkString = String.Format(InverseWeb[childItem.Text], call, ncid.Net.PhoneNumbers.PhoneNumber.CountyCode);
+                // the CountryCode value. The number is also put on the clipboard.
+                string linkString = String.Format(InverseWeb[childItem.Text], call, ncid.Net.PhoneNumbers.PhoneNumber.CountryCode);
                 Helper.OpenUrl(linkString);
             }
         }

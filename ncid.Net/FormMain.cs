@@ -642,7 +642,7 @@ namespace ncid.Net
             CheckForUpdates(false);
 
             // show used prefixes
-            String strMessage = ncid_Net.UsedPrefixText + PhoneNumber.IntlPrefix + " " + PhoneNumber.CountyCode + " ( " + PhoneNumber.AreaCode + " )";
+            String strMessage = ncid_Net.UsedPrefixText + PhoneNumber.IntlPrefix + " " + PhoneNumber.CountryCode + " ( " + PhoneNumber.AreaCode + " )";
             AppendText(strMessage);
             Trace.WriteLineIf(NcidMessagesSwitch.TraceInfo, "Program start.");
             OpenNcidConnection();

@@ -62,7 +62,7 @@ namespace ncid.Net.Tests
         public static void Dialling(string intl, string country, string areaPrefix, string area, string local)
         {
             PhoneNumber.IntlPrefix = intl;
-            PhoneNumber.CountyCode = country;
+            PhoneNumber.CountryCode = country;
             PhoneNumber.AreaPrefix = areaPrefix;
             PhoneNumber.AreaCode = area;
             PhoneNumber.LocalPrefix = local;

@@ -32,7 +32,7 @@ namespace ncid.Net.Tests
                 PhoneNumber.InitFromRegistry();
 
                 Assert.Equal(new[] { "011", "1", "1", "203", "" },
-                    new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountyCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
+                    new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountryCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
                 Assert.Equal("5550100", new PhoneNumber("+1 (203) 555-0100").ToString());
 
                 // Without the user's location key and the outside access value, the same rules.
@@ -42,7 +42,7 @@ namespace ncid.Net.Tests
                 PhoneNumber.InitFromRegistry();
 
                 Assert.Equal(new[] { "011", "1", "1", "203", "" },
-                    new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountyCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
+                    new[] { PhoneNumber.IntlPrefix, PhoneNumber.CountryCode, PhoneNumber.AreaPrefix, PhoneNumber.AreaCode, PhoneNumber.LocalPrefix });
             }
             finally
             {
