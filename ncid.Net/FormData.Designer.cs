@@ -323,7 +323,7 @@ namespace ncid.Net
             this.callNavigatorSaveItem.Name = "callNavigatorSaveItem";
             this.callNavigatorSaveItem.Size = new System.Drawing.Size(23, 22);
             this.callNavigatorSaveItem.Text = "Save";
-            this.callNavigatorSaveItem.Click += new System.EventHandler(this.cellNavigatorSaveItem_Click);
+            this.callNavigatorSaveItem.Click += new System.EventHandler(this.callNavigatorSaveItem_Click);
             this.callNavigatorSaveItem.Paint += new System.Windows.Forms.PaintEventHandler(this.callNavigatorSaveItem_Paint);
             // 
             // toolStripSeparator2

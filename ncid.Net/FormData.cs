@@ -386,7 +386,7 @@ namespace ncid.Net
             this.callNavigatorFilterItem.Invalidate();
         }
 
-        private void cellNavigatorSaveItem_Click(object sender, EventArgs e)
+        private void callNavigatorSaveItem_Click(object sender, EventArgs e)
         {
             // write back edited content
             this.Validate();

@@ -108,7 +108,7 @@ namespace ncid.Net.Tests
                 Select(data, 0, 2);
                 Ui.Click(data, "callNavigatorDeleteItem_Click");
                 Assert.Equal(3, client.Rows("select * from CALL").Count);
-                Ui.Click(data, "cellNavigatorSaveItem_Click");
+                Ui.Click(data, "callNavigatorSaveItem_Click");
 
                 Assert.Equal("2026-12-14 10:00 1|5550101|I||", client.Calls());
             }
