@@ -472,21 +472,21 @@ namespace ncid.Net
             // ncid answer OK
             if (announceRegex.IsMatch(line))
             {
-                Match labelMatch = announceRegex.Match(line);
-                String message = labelMatch.Groups["message"].ToString();
+                Match match = announceRegex.Match(line);
+                String message = match.Groups["message"].ToString();
                 strMessage = message;
                 if (message.Length > 60)
                 {
                     message = message.Substring(0, 60) + "...";
                 }
-                String version = labelMatch.Groups["version"].ToString();
+                String version = match.Groups["version"].ToString();
                 SetConnectState(enumConnectState.lastcall, line);
                 Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose, "Announce processed.");
             }
             else if (endlogRegex.IsMatch(line))
             {
-                Match labelMatch = endlogRegex.Match(line);
-                String message = labelMatch.Groups["message"].ToString();
+                Match match = endlogRegex.Match(line);
+                String message = match.Groups["message"].ToString();
                 strMessage = message;
                 if (message.Length > 60)
                 {
@@ -496,38 +496,38 @@ namespace ncid.Net
             }
             else if (messageRegex.IsMatch(line))
             {
-                Match labelMatch = messageRegex.Match(line);
-                String message = labelMatch.Groups["message"].ToString();
+                Match match = messageRegex.Match(line);
+                String message = match.Groups["message"].ToString();
                 strMessage = "!!! " + message.Trim();
                 Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose, "MSG processed.");
             }
             else if (commentRegex.IsMatch(line))
             {
-                Match labelMatch = commentRegex.Match(line);
-                String message = labelMatch.Groups["message"].ToString();
+                Match match = commentRegex.Match(line);
+                String message = match.Groups["message"].ToString();
                 strMessage = "### " + message.Trim();
                 Trace.WriteLineIf(NcidMessagesSwitch.TraceVerbose, "LOG processed.");
             }
             // message from ascii cid receiver
             else if (cidLogRegexMDY.IsMatch(line))
             {
-                Match labelMatch;
+                Match match;
                 if (Settings.Default.CIDFormat == "DMY")
                 {
-                    labelMatch = cidLogRegexDMY.Match(line);
+                    match = cidLogRegexDMY.Match(line);
                 }
                 else
                 {
-                    labelMatch = cidLogRegexMDY.Match(line);
+                    match = cidLogRegexMDY.Match(line);
                 }
-                Boolean logging = labelMatch.Groups["log"].Success;
-                String type = labelMatch.Groups["type"].ToString().ToUpper();
-                String ncidLine = labelMatch.Groups["line"].ToString().Trim();
-                Int32 y = Int32.Parse(labelMatch.Groups["year"].ToString());
-                Int32 m = Int32.Parse(labelMatch.Groups["month"].ToString());
-                Int32 d = Int32.Parse(labelMatch.Groups["day"].ToString());
-                Int32 H = Int32.Parse(labelMatch.Groups["hour"].ToString());
-                Int32 M = Int32.Parse(labelMatch.Groups["minute"].ToString());
+                Boolean logging = match.Groups["log"].Success;
+                String type = match.Groups["type"].ToString().ToUpper();
+                String ncidLine = match.Groups["line"].ToString().Trim();
+                Int32 y = Int32.Parse(match.Groups["year"].ToString());
+                Int32 m = Int32.Parse(match.Groups["month"].ToString());
+                Int32 d = Int32.Parse(match.Groups["day"].ToString());
+                Int32 H = Int32.Parse(match.Groups["hour"].ToString());
+                Int32 M = Int32.Parse(match.Groups["minute"].ToString());
 
                 DateTime dt;
                 // The date and time are checked before DateTime is built, because the constructor
@@ -541,15 +541,15 @@ namespace ncid.Net
                     AppendText("DATE format error " + line + "\r\n");
                     return;
                 }
-                String number = labelMatch.Groups["number"].ToString().Trim();
-                String message = labelMatch.Groups["message"].ToString().Trim();
+                String number = match.Groups["number"].ToString().Trim();
+                String message = match.Groups["message"].ToString().Trim();
                 // Placeholders the server sends for "no message" and "no name" are stored as empty
                 // strings.
                 if (message == ncidNoMsg)
                 {
                     message = String.Empty;
                 }
-                String name = labelMatch.Groups["name"].ToString().Trim();
+                String name = match.Groups["name"].ToString().Trim();
                 if (name == ncidNoName)
                 {
                     name = String.Empty;
@@ -638,11 +638,11 @@ namespace ncid.Net
             }
             else if (cidInfoRegex.IsMatch(line))
             {
-                Match labelMatch = cidInfoRegex.Match(line);
+                Match match = cidInfoRegex.Match(line);
                 try
                 {
-                    String ncidLine = labelMatch.Groups["line"].ToString();
-                    String number = labelMatch.Groups["number"].ToString();
+                    String ncidLine = match.Groups["line"].ToString();
+                    String number = match.Groups["number"].ToString();
 
                     // The balloon is a window: it runs on the form's thread, since Mono's is never
                     // painted on the consumer thread, which has no message loop.

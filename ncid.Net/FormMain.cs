@@ -570,8 +570,8 @@ namespace ncid.Net
             Regex RegEx = new Regex(@"^Data Source=(?'database'.*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (RegEx.IsMatch(strConnect))
             {
-                Match labelMatch = RegEx.Match(strConnect);
-                String databaseName = labelMatch.Groups["database"].ToString();
+                Match match = RegEx.Match(strConnect);
+                String databaseName = match.Groups["database"].ToString();
                 // Replaces the |DataDirectory| token with the computed shared data folder.
                 dbFilename = databaseName.Replace("|DataDirectory|", strPath);
             }
