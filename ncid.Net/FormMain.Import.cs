@@ -556,7 +556,7 @@ namespace ncid.Net
                             {
                                 if (xmlreader != null)
                                 {
-                                    ((IDisposable)xmlreader).Dispose();
+                                    xmlreader.Dispose();
                                 }
                             }
                         }

@@ -220,9 +220,9 @@ namespace ncid.Net
                 SmtpClient client = new SmtpClient(SmtpServer);
                 client.Credentials = new System.Net.NetworkCredential(SmtpUser, SmtpPassword);
 
-                MailAddress @from = new MailAddress(SmtpMailFrom);
+                MailAddress from = new MailAddress(SmtpMailFrom);
                 MailAddress to = new MailAddress(SmtpMailTo);
-                MailMessage message = new MailMessage(@from, to);
+                MailMessage message = new MailMessage(from, to);
                 message.Body = Message;
                 message.BodyEncoding = System.Text.Encoding.UTF8;
                 message.Subject = Subject;
@@ -688,7 +688,7 @@ namespace ncid.Net
             {
                 SetConnectState(enumConnectState.ncidDisconnected);
             }
-            if ((Version)null != newVersion)
+            if (newVersion != null)
             {
                 sbUpdates.ToolTipText = String.Format(ncid_Net.GetVersionTip, newVersion.ToString());
                 sbUpdates.Visible = true;

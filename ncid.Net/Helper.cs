@@ -220,7 +220,7 @@ namespace ncid.Net
                 // convert from hex to value, all the protected bytes after the delimiter
                 byte[] encoded = new byte[(secret.Length - offset) / 2];
                 for (int i = 0; i < encoded.Length; i++)
-                    encoded[i] = (byte)Byte.Parse(secret.Substring(offset + (i * 2), 2), NumberStyles.AllowHexSpecifier);
+                    encoded[i] = Byte.Parse(secret.Substring(offset + (i * 2), 2), NumberStyles.AllowHexSpecifier);
 
                 // decrypt
                 encoded = ProtectedData.Unprotect(encoded, null, DataProtectionScope.CurrentUser);
