@@ -774,12 +774,6 @@ namespace ncid.Net
 
                 if (grid == gridSelector.all || grid == gridSelector.call)
                 {
-                    if (this.callDataGrid.FirstDisplayedCell != null)
-                    {
-                        int firsDisp = this.callDataGrid.FirstDisplayedCell.RowIndex;
-                    }
-                    Point cell = this.callDataGrid.CurrentCellAddress;
-
                     bool old = this.callTableAdapter.ClearBeforeFill;
                     // With clearing off, each FillByNumber or FillByLine call adds its rows. Three
                     // selected numbers give three fills into one table. The old setting is
@@ -821,12 +815,6 @@ namespace ncid.Net
                 }
                 if (grid == gridSelector.all || grid == gridSelector.reverse)
                 {
-                    if (this.reverseDataGrid.FirstDisplayedCell != null)
-                    {
-                        int firsDisp = this.reverseDataGrid.FirstDisplayedCell.RowIndex;
-                    }
-                    Point cell = this.reverseDataGrid.CurrentCellAddress;
-
                     // The phone book is always reloaded in full. No filter applies to it. Mono's
                     // CurrencyManager moves its position before the grid has the new rows, so the
                     // new-entry row is off meanwhile. Under Mono it stays off: its DataGridView
@@ -910,10 +898,8 @@ namespace ncid.Net
             {
                 if (e.RowIndex >= 0)
                 {
-                    bool Enabled = true;
-
-                    this.callNavigatorCopyItem.Enabled = Enabled;
-                    this.copyToPhonebookMenuItem.Enabled = Enabled;
+                    this.callNavigatorCopyItem.Enabled = true;
+                    this.copyToPhonebookMenuItem.Enabled = true;
                     this.callDataGrid.ContextMenuStrip = this.contextMenuName;
                     // Edit and Delete act on the caller name, so they are offered only in the NAME
                     // column.

@@ -123,8 +123,7 @@ namespace ncid.Net
                             tcpClient.Connect(gateway.Address, ncidPort);
                             if (tcpClient.Connected)
                             {
-                                String gatewayaddress = gateway.Address.ToString();
-                                return gatewayaddress;
+                                return gateway.Address.ToString();
                             }
                         }
                         catch (SocketException e)

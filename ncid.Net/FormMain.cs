@@ -173,8 +173,6 @@ namespace ncid.Net
         /// </summary>
         static void HasSentMail(object sender, AsyncCompletedEventArgs e)
         {
-            String token = (String)e.UserState;
-
             if (e.Error != null)
             {
                 Trace.WriteLineIf(NcidMessagesSwitch.TraceError, "ncid.Net Error: " + e.Error.ToString());
@@ -1252,16 +1250,13 @@ namespace ncid.Net
                     // XML, which is then imported like a user-chosen file.
                     System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, '"' + tempxml + "\" " + args);
                     process.WaitForExit();
-                    String[] args1 = new String[1];
-                    args1[0] = tempxml;
-                    ImportXML(args1);
+                    ImportXML(new String[] { tempxml });
                     File.Delete(tempxml);
                 }
             }
             catch (Exception ex)
             {
-                String message = ex.Message;
-                tbox.AppendText(message);
+                tbox.AppendText(ex.Message);
             }
             if (File.Exists(tempxml))
             {
@@ -1318,16 +1313,13 @@ namespace ncid.Net
                 {
                     System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, options);
                     process.WaitForExit();
-                    String[] args1 = new String[1];
-                    args1[0] = tempxml;
-                    ImportXML(args1);
+                    ImportXML(new String[] { tempxml });
                     File.Delete(tempxml);
                 }
             }
             catch (Exception ex)
             {
-                String message = ex.Message;
-                tbox.AppendText(message);
+                tbox.AppendText(ex.Message);
             }
             if (File.Exists(tempxml))
             {

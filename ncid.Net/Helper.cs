@@ -64,8 +64,7 @@ namespace ncid.Net
         public static void LogException(UnhandledExceptionEventArgs ex)
             {
             // The cast throws if ExceptionObject is not an Exception.
-            Exception exx = (Exception)ex.ExceptionObject;
-            LogException(exx);
+            LogException((Exception)ex.ExceptionObject);
             }
 
 
