@@ -605,8 +605,8 @@ namespace ncid.Net
             if (((NcidMessagesSwitch.Level > TraceLevel.Off) || (SqlMessagesSwitch.Level > TraceLevel.Off)))
             {
                 Trace.WriteLine("---------------------------------------------------------------------");
-                DateTime UTCtime = System.DateTime.Now;
-                DateTime runDate = UTCtime.ToLocalTime();
+                DateTime now = System.DateTime.Now;
+                DateTime runDate = now.ToLocalTime();
                 Trace.WriteLine(runDate.ToLongDateString() + " " + runDate.ToLongTimeString());
                 Trace.WriteLine("---------------------------------------------------------------------");
             }
@@ -1052,10 +1052,10 @@ namespace ncid.Net
                                 // becomes "0003AnnLee.png".
                                 int ImageCounter = 0;
 
-                                String GetAllPhoeBook = @"select  NUMBER, NAME, PICTURE from REVERSE order by NUMBER";
-                                using (SqlCeCommand select = new SqlCeCommand(GetAllPhoeBook, dbConnection))
+                                String GetAllPhoneBook = @"select  NUMBER, NAME, PICTURE from REVERSE order by NUMBER";
+                                using (SqlCeCommand select = new SqlCeCommand(GetAllPhoneBook, dbConnection))
                                 {
-                                    Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL: " + GetAllPhoeBook);
+                                    Trace.WriteLineIf(SqlMessagesSwitch.TraceVerbose, "SQL: " + GetAllPhoneBook);
                                     SqlCeDataReader reader = select.ExecuteReader(CommandBehavior.SequentialAccess);
                                     while (reader.Read())
                                     {
@@ -1225,7 +1225,7 @@ namespace ncid.Net
         private void databaseImportOutlookMenuItem_Click(System.Object sender, System.EventArgs e)
         {
             String TempPath = Path.GetTempPath();
-            String prefix = Application.StartupPath + "\\ReverseGen.exe";
+            String program = Application.StartupPath + "\\ReverseGen.exe";
             String tempxml = Path.Combine(TempPath, "phonebook.xml");
             try
             {
@@ -1240,7 +1240,7 @@ namespace ncid.Net
                 {
                     args = String.Empty;
                 }
-                if (!File.Exists(prefix))
+                if (!File.Exists(program))
                 {
                     return;
                 }
@@ -1248,7 +1248,7 @@ namespace ncid.Net
                 {
                     // Blocks the UI thread until the external program has written the temporary
                     // XML, which is then imported like a user-chosen file.
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, '"' + tempxml + "\" " + args);
+                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(program, '"' + tempxml + "\" " + args);
                     process.WaitForExit();
                     ImportXML(new String[] { tempxml });
                     File.Delete(tempxml);
@@ -1267,7 +1267,7 @@ namespace ncid.Net
         private void databaseImportThunderbirdMenuItem_Click(System.Object sender, System.EventArgs e)
         {
             String TempPath = Path.GetTempPath();
-            String prefix = Application.StartupPath + "\\ReverseBird.exe";
+            String program = Application.StartupPath + "\\ReverseBird.exe";
             String tempxml = Path.Combine(TempPath, "phonebook.xml");
             try
             {
@@ -1301,7 +1301,7 @@ namespace ncid.Net
                 // as single arguments.
                 String options = '"' + infile + '"' + " \"" + tempxml + "\" " + args;
 
-                if (!File.Exists(prefix))
+                if (!File.Exists(program))
                 {
                     return;
                 }
@@ -1311,7 +1311,7 @@ namespace ncid.Net
                 }
                 using (WaitCursor.Show())
                 {
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(prefix, options);
+                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(program, options);
                     process.WaitForExit();
                     ImportXML(new String[] { tempxml });
                     File.Delete(tempxml);
@@ -1480,7 +1480,7 @@ namespace ncid.Net
             MessageBox.Show(ncid_Net.DB_READY, ncid_Net.CAPTION_DB_TOOL, MessageBoxButtons.OK);
         }
 
-        #region humman interface
+        #region human interface
         private void infoAboutMenuItem_Click(System.Object sender, System.EventArgs e)
         {
             AboutBox aboutBox = new AboutBox();
