@@ -366,7 +366,7 @@ namespace ncid.Net.PhoneNumbers
                N = intlPrefix + N.Substring(1);
 
             /****************************/
-            /* if intlprefix+county     */
+            /* if intlprefix+country    */
             /* then convert to areaprefix  */
             /* if not areaprefix        */
             /****************************/

@@ -150,9 +150,9 @@ namespace ncid.Net
 		        conn.Open();
 		        using (SqlCeCommand command = new SqlCeCommand(sql, conn))
 		        {
-			        Object rdr = command.ExecuteScalar();
-			        if (rdr != System.DBNull.Value) {
-				        dt = (DateTime)rdr;
+			        Object result = command.ExecuteScalar();
+			        if (result != System.DBNull.Value) {
+				        dt = (DateTime)result;
 			        }
 		        }
 	        }
