@@ -102,9 +102,9 @@ namespace ncid.Net
                             using (WaitCursor.Show())
                             {
                                 Int32[] Cols = new Int32[] { -1, -1, -1, -1, -1, -1 };
-                                Int32[] ColType = new Int32[reader.FieldCount];
-
                                 int FieldCount = reader.FieldCount;
+                                Int32[] ColType = new Int32[FieldCount];
+
                                 for (Int32 n = 0; n < FieldCount; n++)
                                 {
                                     ColType[n] = -1;
@@ -253,9 +253,9 @@ namespace ncid.Net
                         using (WaitCursor.Show())
                         {
                             Int32[] Cols = new Int32[] { -1, -1, -1 };
-                            Int32[] ColType = new Int32[reader.FieldCount];
-
                             int FieldCount = reader.FieldCount;
+                            Int32[] ColType = new Int32[FieldCount];
+
                             for (Int32 n = 0; n < FieldCount; n++)
                             {
                                 ColType[n] = -1;
